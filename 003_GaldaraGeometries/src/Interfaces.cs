@@ -1,0 +1,17 @@
+namespace Galdara.Geometries
+{
+        public interface IArea
+    {
+        /// <summary>
+        /// Sign follows ring orientation in Ring.
+        /// </summary>
+        double Area();
+
+    }
+    public interface IGeometry
+    {
+        #region isEmpty
+        bool IsEmpty();
+        #endregion
+    }
+}
