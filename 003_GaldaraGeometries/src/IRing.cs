@@ -6,7 +6,7 @@ namespace Galdara.Geometries
     /// <summary>
     /// Contract for a ring, which ToPointArray must output as closed.
     /// </summary>
-    public interface IRing
+    public interface IRing : IPointCollection, IArea
     {
         /// <summary>
         /// Outputs the Ring points as an array of IPoints. This method should perform

@@ -14,4 +14,16 @@ namespace Galdara.Geometries
         bool IsEmpty();
         #endregion
     }
+
+    public interface IEnvelope
+    {
+    }
+
+    public interface IProximity
+    {
+    }
+
+    public interface IMultipoint : IPointCollection, ISpatialRelations
+    {
+    }
 }

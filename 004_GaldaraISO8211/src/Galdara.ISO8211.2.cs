@@ -1190,7 +1190,7 @@ namespace Galdara.ISO8211
 			{
 				//skip over ushort FT character
 				if((bufLen - posFieldData == 2) 
-					&& (buf[buf.Length - 2] == ISO8211Terminators.FIELD_TERMINATOR)
+					&& (buf[buf.Length - 2] == ISO8211Utilities.iso8211FieldTerminator)
 					&& (buf[buf.Length - 1] == 0))
 				{
 					posFieldData += 2;
@@ -1199,7 +1199,7 @@ namespace Galdara.ISO8211
 			else
 			{
 				//Skip over FT
-				if((bufLen - posFieldData == 1) && (buf[buf.Length - 1] == ISO8211Terminators.FIELD_TERMINATOR))
+				if((bufLen - posFieldData == 1) && (buf[buf.Length - 1] == ISO8211Utilities.iso8211FieldTerminator))
 				{
 					posFieldData += 1;
 				}
