@@ -618,6 +618,42 @@ namespace Galdara.Geometries
 
 
         /// <summary>
+        /// Distances between the end points of 2 lines along the axis that line1 runs on: X when it
+        /// is wider than high, else Y. curCompr hands back that axis' comparer (pcX or pcY, made
+        /// when null). bSortEnds orders both lines' end points along the axis first, so the ends
+        /// pair up whatever the lines' directions; bAlongAxis measures only the axis component,
+        /// else the plain distance. dist1 pairs the first ends, dist2 the last ends.
+        /// </summary>
+        public static void DistBetweenLineEndPoints(ILine line1, ILine line2, ref PointComparerX pcX, ref PointComparerY pcY,
+            out IComparer<IPoint> curCompr, out double dist1, out double dist2, bool bSortEnds, bool bAlongAxis)
+        {
+            if (pcX == null) pcX = new PointComparerX();
+            if (pcY == null) pcY = new PointComparerY();
+            bool bAxisX = Math.Abs(line1.ToPoint.X - line1.FromPoint.X) >= Math.Abs(line1.ToPoint.Y - line1.FromPoint.Y);
+            curCompr = bAxisX ? (IComparer<IPoint>)pcX : pcY;
+
+            List<IPoint> ends1 = new List<IPoint> { line1.FromPoint, line1.ToPoint };
+            List<IPoint> ends2 = new List<IPoint> { line2.FromPoint, line2.ToPoint };
+            if (bSortEnds)
+            {
+                ends1.Sort(curCompr);
+                ends2.Sort(curCompr);
+            }
+
+            if (bAlongAxis)
+            {
+                dist1 = bAxisX ? Math.Abs(ends1[0].X - ends2[0].X) : Math.Abs(ends1[0].Y - ends2[0].Y);
+                dist2 = bAxisX ? Math.Abs(ends1[1].X - ends2[1].X) : Math.Abs(ends1[1].Y - ends2[1].Y);
+            }
+            else
+            {
+                dist1 = Point.Distance(ends1[0], ends2[0]);
+                dist2 = Point.Distance(ends1[1], ends2[1]);
+            }
+        }
+
+
+        /// <summary>
         /// Returns slope of this line.
         /// </summary>
         /// <returns></returns>

@@ -50,11 +50,11 @@ namespace Galdara.S57Objects
             string fnameScamin = catdir + @"\s57scamin.csv";
             string fnamePriorObj = catdir + @"\s57priorityobjects.csv";
 
-            S57Utilities.CreateCatalogDictionary(fnameObj, ref m_dctObjCat);
-            S57Utilities.CreateCatalogDictionary(fnameAttr, ref m_dctAttrCat);
-            S57Utilities.CreateEnumDictionary(fnameAttrVal, ref m_dctAttrVal);
-            S57Utilities.CreateAttributeDictionary(fnameObj, ref m_dctObjAtr);
-            S57Utilities.CreateScaminDictionary(fnameScamin, ref m_dctScamin);
+            S57Utilities.CreateCatalogDictionary(fnameObj, out m_dctObjCat);
+            S57Utilities.CreateCatalogDictionary(fnameAttr, out m_dctAttrCat);
+            S57Utilities.CreateEnumDictionary(fnameAttrVal, out m_dctAttrVal);
+            S57Utilities.CreateAttributeDictionary(fnameObj, out m_dctObjAtr);
+            S57Utilities.CreateScaminDictionary(fnameScamin, out m_dctScamin);
             CreatePriorityDictionary(fnamePriorObj, out m_dctPriorObj);
         }
 
@@ -1837,7 +1837,7 @@ namespace Galdara.S57Objects
                 {
                     int idxS1 = lstIdx[j];
                     int idxS2 = lstIdx[j + 1];
-                    Line.MergedLine(lstEdgeSegm[idxS1], lstEdgeSegm[idxS2], ref newline);
+                    Line.MergedLine(lstEdgeSegm[idxS1], lstEdgeSegm[idxS2], out newline);
                     j = idxS2 + 1;
                 }
                 else
@@ -1943,13 +1943,13 @@ namespace Galdara.S57Objects
                         else if (points.Contains(l.FromPoint) && !points.Contains(l.ToPoint))
                         {
                             IPoint pselected = default;
-                            Point.ClosestFromMultipoint(l.ToPoint, points, ref pselected);
+                            Point.ClosestFromMultipoint(l.ToPoint, points, out pselected);
                             l.ToPoint = pselected;
                         }
                         else if (!points.Contains(l.FromPoint) && points.Contains(l.ToPoint))
                         {
                             IPoint pselected = default;
-                            Point.ClosestFromMultipoint(l.FromPoint, points, ref pselected);
+                            Point.ClosestFromMultipoint(l.FromPoint, points, out pselected);
                             l.FromPoint = pselected;
                         }
                     }
@@ -2068,7 +2068,7 @@ namespace Galdara.S57Objects
                 if (!lstLimitLineVtx.Contains(lstCorrectedN[i]))
                 {
                     IPoint pt = default;
-                    Point.ClosestFromMultipoint(lstCorrectedN[i], lstLimitLineVtx, ref pt);
+                    Point.ClosestFromMultipoint(lstCorrectedN[i], lstLimitLineVtx, out pt);
                     if (!lstN.Contains(pt))
                     {
                         p1 = new Point(pt);
