@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using Galdara.S57Objects;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Galdara.Tests
 {
     /// <summary>The S-57 test cells (tests/cells, copied from shared/testcells) and scratch folders.</summary>

@@ -837,9 +837,10 @@ namespace Galdara.ISO8211
 					break;
 			}
 
-			// A width is written only for fixed-length subfields whose binary format is b11, as in
-			// "A(5)". Delimited subfields get no width.
-			if(( iso8211BinDataFormat.b11 == subfieldFormat.BinDataFormat) &&
+			// A width is written only for fixed-length subfields with no binary format (b00), as in
+			// "A(5)" or "B(40)"; binary ones carry their width in their code. Delimited subfields
+			// get no width.
+			if(( iso8211BinDataFormat.b00 == subfieldFormat.BinDataFormat) &&
 				(iso8211SubfieldType.fixedLength == subfieldFormat.SubFieldType))
 			{
 				fieldFormatString.Append("(");

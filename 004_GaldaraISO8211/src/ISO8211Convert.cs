@@ -4,6 +4,9 @@ namespace Galdara.ISO8211
     {
         fixedLength,         //A,I,R,B,BUI8,BUI16,BUI32,BDI32,BI8,BI16,BI32
         variableLength,      //A,I,R
+        // the names S57Structure uses
+        fixed_length = fixedLength,
+        delimited = variableLength
     }
 
     /// <summary>
@@ -23,7 +26,16 @@ namespace Galdara.ISO8211
         BI8,
         BI16,
         BI24,
-        BI32
+        BI32,
+        // the names S57Structure uses
+        alphanumeric = A,
+        integer = I,
+        real = R,
+        character_code = B,
+        binary_uint8 = BUI8,
+        binary_uint16 = BUI16,
+        binary_uint32 = BUI32,
+        binary_int32 = BI32
     }
 
    /// <summary>
@@ -40,7 +52,13 @@ namespace Galdara.ISO8211
         b21,    // 2 1 signed integer
         b22,    // 2 2 signed integer
         b23,    // 2 3 signed integer
-        b24     // 2 4 signed integer
+        b24,    // 2 4 signed integer
+        // the names S57Structure uses
+        none = b00,
+        unsigned_8 = b11,
+        unsigned_16 = b12,
+        unsigned_32 = b14,
+        signed_32 = b24
     }
 
    /// <summary>
@@ -55,7 +73,10 @@ namespace Galdara.ISO8211
         explicit_point_scaled,
         char_bit_string,
         bit_string,
-        mixed_data_type
+        mixed_data_type,
+        // the names S57Structure uses
+        character_string = char_string,
+        binary = bit_string
     }
    /// <summary>
    /// The members count up from 0 in this order, so reordering them changes their values.
@@ -65,7 +86,10 @@ namespace Galdara.ISO8211
         elementary,
         vector,
         array,
-        concatenated
+        concatenated,
+        // the names S57Structure uses: a field without subfields, a repeating field
+        single_float = elementary,
+        vector_repeating_fixed = array
     }
 
 }

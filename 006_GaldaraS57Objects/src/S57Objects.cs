@@ -16,7 +16,9 @@ namespace Galdara.S57Objects
         FEATURE = 100,
         ISOLATED_NODE = 110,
         CONNECTED_NODE = 120,
-        EDGE = 130
+        EDGE = 130,
+        ConnectedNode = CONNECTED_NODE,
+        Edge = EDGE
     }
     /// <summary>
     /// S57 Topology Indicator
@@ -25,6 +27,8 @@ namespace Galdara.S57Objects
     {
         BEGINNING_NODE = 1,
         END_NODE = 2,
+        BeginningNode = BEGINNING_NODE,
+        EndNode = END_NODE,
         /// <summary>
         /// 255 stands for an absent value here and in the enums below, keeping each within one byte
         /// while leaving 0 undefined.
@@ -40,6 +44,7 @@ namespace Galdara.S57Objects
         /// No NULL member, so a zero or missing instruction has no named value.
         /// </summary>
         INSERT = 1,
+        Insert = INSERT,
         DELETE = 2,
         MODIFY = 3
     }
@@ -50,20 +55,23 @@ namespace Galdara.S57Objects
     {
         FORWARD = 1,
         REVERSE = 2,
-        NULL = 255
+        NULL = 255,
+        NotOriented = NULL
     }
     public enum MaskIndicator : byte
     {
         MASK = 1,
         SHOW = 2,
-        NULL = 255
+        NULL = 255,
+        NoMask = NULL
     }
     public enum UsageIndicator : byte
     {
         EXTERIOR = 1,
         INTERIOR = 2,
         TRUNCATED = 3,
-        NULL = 255
+        NULL = 255,
+        NotUsageIndicator = NULL
     }
     public enum RelationshipIndicator : byte
     {
@@ -72,7 +80,10 @@ namespace Galdara.S57Objects
         /// </summary>
         MASTER = 1,
         SLAVE = 2,
-        PEER = 3
+        PEER = 3,
+        Slave = SLAVE,
+        // members of a collection (C_AGGR) are its peers
+        Aggregate = PEER
     }
     #endregion
 

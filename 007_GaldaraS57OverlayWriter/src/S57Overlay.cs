@@ -159,9 +159,9 @@ namespace Galdara.S57OverlayWriter
             LogHandler.WriteLogLine(m_logPath, "INFO:", "Create 8211 Writer");
             error = enWriter.Create8211Writer(m_outputPath);
             // Success is detected by comparing the returned string with the name of
-            // S57CONVERTERERRORS.NONE. Any other text, including an empty string, is treated as
-            // failure.
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            // S57CONVERTERERRORS.S57CNV_SUCCESS. Any other text, including an empty string, is
+            // treated as failure.
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Creating S57Writer failed");
                 return;
@@ -176,7 +176,7 @@ namespace Galdara.S57OverlayWriter
             error = enWriter.WriteGeneralRecords(m_MetaObjects, sgcc,
                   0, noOfLineAndAreaFeatures - noOfPointFeatures , noOfNodes, 
                   (uint) (m_lstS57CNode.Count), (uint) (m_lstS57Edge.Count));
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing general recors");
                 // Only this step shows the error text to the user. Every other step only logs its
@@ -191,7 +191,7 @@ namespace Galdara.S57OverlayWriter
             // then edges. Features are written after all of them.
             LogHandler.WriteLogLine2(m_logPath, "INFO:", "Write Isolated nodes");
             error = enWriter.WriteIsolatedNodes(m_lstS57INode);
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing INodes failed");
                 return;
@@ -201,7 +201,7 @@ namespace Galdara.S57OverlayWriter
             Console.WriteLine(DateTime.Now.ToString() + " Write 3D Isolated nodes");
             LogHandler.WriteLogLine2(m_logPath, "INFO:", "Write 3D Isolated nodes");
             error = enWriter.WriteIsolatedNodes_3D(m_lstS57INode3D);
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing 3D nodes failed");
                 return;
@@ -211,7 +211,7 @@ namespace Galdara.S57OverlayWriter
             Console.WriteLine(DateTime.Now.ToString() + " Write Connected nodes");
             LogHandler.WriteLogLine2(m_logPath, "INFO:", "Write Connected nodes");
             error = enWriter.WriteConnectedNodes(m_lstS57CNode);
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing CNodes failed");
                 return;
@@ -221,7 +221,7 @@ namespace Galdara.S57OverlayWriter
             Console.WriteLine(DateTime.Now.ToString() + " Write edges");
             LogHandler.WriteLogLine2(m_logPath, "INFO:", "Write edges");
             error = enWriter.WriteEdges(m_lstS57Edge);
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing edges failed");
                 return;
@@ -238,7 +238,7 @@ namespace Galdara.S57OverlayWriter
                 return s57f.PRIM == 1; 
             });
             error = enWriter.WriteFeatures_0D(tmpListFeatures);
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing 0D features failed");
                 return;
@@ -254,7 +254,7 @@ namespace Galdara.S57OverlayWriter
                 return s57f.PRIM == 2 || s57f.PRIM == 3;
             });
             error = enWriter.WriteFeatures_1D2D(tmpListFeatures);
-            if (error != S57CONVERTERERRORS.NONE.ToString())
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing 1D and 2D features failed");
                 return;

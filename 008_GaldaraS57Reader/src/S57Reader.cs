@@ -849,6 +849,7 @@ namespace Galdara.S57Reader
             switch (rcnm)
             {
                 case 110: // isolated node
+                    List<PointCoordinates> soundings = new List<PointCoordinates>();
                     for (int i = 1; i < lstGenFld.Count; i++)
                     {
                         GeneralField genField = lstGenFld[i];
@@ -866,6 +867,9 @@ namespace Galdara.S57Reader
                             S57IsolatedNode3D s57iNode3D = CreateS57IN3D(rcid, genField, rver, ruin, comf, somf);
                             // assign a unique RCID to the sounding 
                             s57iNode3D.SoundingRCID = (uint)(lstS57INode3D.Count + 1);
+                            // the soundings of one record share its list, which the writer writes
+                            soundings.Add(s57iNode3D.NodeCoord);
+                            s57iNode3D.NodeCoordCollection3D = soundings;
                             lstS57INode3D.Add(s57iNode3D);
                         }
                     }

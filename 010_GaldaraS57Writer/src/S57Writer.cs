@@ -402,6 +402,9 @@ namespace Galdara.S57Writer
                 for (int i = 0; i < alINodes.Count; i++)
                 {
                     s57Node = alINodes[i] as S57IsolatedNode3D;
+                    // the soundings of one record share its coordinate list: write the record once
+                    if (alINodes.FindIndex(n => n.RCID == s57Node.RCID) < i)
+                        continue;
                     GeneralRecord genRec = new GeneralRecord();
                     Insert_3D_node_record(genRec, s57Node);
                     m_writer.AddRecord(genRec);
