@@ -417,7 +417,7 @@ namespace Galdara.S57AdjChecks
 
             foreach (S57IsolatedNode3D s57in3 in lstIN3)
             {
-                S57ObjectSearch.BuildMultiPoint(lstIN3, 1, ref multipoints);
+                S57ObjectSearch.BuildMultiPoint(lstIN3, 1, out multipoints);
                 points = ((IPointCollection)multipoints).ToPointCollection();
 
                 pointIN3 = S57ObjectSearch.NewPoint(s57in3, 1);
@@ -425,7 +425,7 @@ namespace Galdara.S57AdjChecks
                 // matches by IPoint equality, so the result depends on how that type compares
                 // points.
                 points.Remove(pointIN3);
-                Point.ClosestFromMultipoint(pointIN3, points, true, ref xmin1, ref mindist1);
+                Point.ClosestFromMultipoint(pointIN3, points, true, out xmin1, out mindist1);
                 lstMinDist1.Add(mindist1);
                 dctMinDist.Add(s57in3, mindist1);
             }

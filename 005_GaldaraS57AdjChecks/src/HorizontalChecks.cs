@@ -698,7 +698,7 @@ namespace Galdara.S57AdjChecks
                         foreach (ILine segmB2 in bo2.EdgeEndSegmOnLine)
                         {
                             double dst11 = 0.0, dst22 = 0.0;
-                            Line.DistBetweenLineEndPoints(segmB1, segmB2, ref dst11, ref dst22);
+                            Line.DistBetweenLineEndPoints(segmB1, segmB2, out dst11, out dst22);
                             double dstA = Math.Min(dst11, dst22);
                             double dstB = Math.Max(dst11, dst22);
 
@@ -1033,7 +1033,7 @@ namespace Galdara.S57AdjChecks
                 IPoint ipVtx = lstVtx[k];
                 foreach (ILine segmLimLines in lstSubSegm)
                 {
-                    Point.PointLineDistance(ipVtx, segmLimLines, ref dist, ref ptDynamic);
+                    Point.PointLineDistance(ipVtx, segmLimLines, out dist, out ptDynamic);
                     if (dist <= tol)
                     {
                         bVtxMatchAll[j] = true;
@@ -1409,7 +1409,7 @@ namespace Galdara.S57AdjChecks
             dctContainedSegm = new Dictionary<ILine, List<ILine>>();
             dctVertex = new Dictionary<ILine, List<IPoint>>();
             S57ObjectSearch.ConstructSegmentsFromEdges2(lstS57EdgeConnected, lstPointConnected, limitLineVtxs,
-                ref onLineEndSegm, ref onLineEndPnts, ref dctContainedSegm, ref dctVertex);
+                out onLineEndSegm, out onLineEndPnts, out dctContainedSegm, out dctVertex);
         }
 
 
@@ -1545,7 +1545,7 @@ namespace Galdara.S57AdjChecks
             {
                 foreach (ILine segmLimLines in segmLimitLine[rcidLimLine])
                 {
-                    Point.PointLineDistance(point1, segmLimLines, ref dist, ref iDynPoint);
+                    Point.PointLineDistance(point1, segmLimLines, out dist, out iDynPoint);
                     if (dist <= this.m_selectTol)
                     {
                         bLimitLinePoint1 = true;

@@ -298,11 +298,11 @@ namespace Galdara.S57AdjChecks
             {
                 if (s57FeatP.OBJL == (uint)CodesPrimitives.Isolated_Node_3D)
                 {
-                    S57ObjectSearch.BuildPoint(s57FeatP, lstS57IsolatedNodes3D, lstS57ConnectedNodes, 1.0, ref point11);
+                    S57ObjectSearch.BuildPoint(s57FeatP, lstS57IsolatedNodes3D, lstS57ConnectedNodes, 1.0, out point11);
                 }
                 else
                 {
-                    S57ObjectSearch.BuildPoint(s57FeatP, lstS57IsolatedNodes, lstS57ConnectedNodes, 1.0, ref point11);
+                    S57ObjectSearch.BuildPoint(s57FeatP, lstS57IsolatedNodes, lstS57ConnectedNodes, 1.0, out point11);
                 }
 
                 // When no point can be built, the feature is skipped.
@@ -469,8 +469,8 @@ namespace Galdara.S57AdjChecks
                         foreach (ILine line2 in dctS57FeaturesL2[s57f2])
                         {
                             // Add the rcid of each close segment (distance in both sides less than m_tolerance) to the entries of its closest list
-                            Point.PointLineDistance(line1.FromPoint, line2, ref distPpt_1_1l, ref p1_1);
-                            Point.PointLineDistance(line1.ToPoint, line2, ref distPpt_1_2l, ref p1_2);
+                            Point.PointLineDistance(line1.FromPoint, line2, out distPpt_1_1l, out p1_1);
+                            Point.PointLineDistance(line1.ToPoint, line2, out distPpt_1_2l, out p1_2);
                             // Taking the larger of the two endpoint distances means both endpoints
                             // must be within tolerance. With distances 0.00002 and 0.00008 and tol
                             // 0.0001, the result is 0.00008, which passes.
