@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.IO;
+using Directory = System.IO.Directory;
 using System.Reflection;
 using Galdara.Geometries;
 using Galdara.S57Objects;
@@ -798,7 +799,7 @@ namespace Galdara.ENCAnalyzeTool
             //Data Limit analysis
             bool catcovTest = false;
             string bndsTest = "";
-            ILine dataCovIntersect = DataLimitLine.SharedCellBoundaryLine(s57Cell1, s57Cell2, ref bndsTest, ref catcovTest);
+            ILine dataCovIntersect = DataLimitLine.SharedCellBoundaryLine(s57Cell1, s57Cell2, out bndsTest, out catcovTest);
 
             // With no shared cell boundary, the cells can still meet through overlap. Data limits
             // are then searched near each other and trimmed to the other cell's envelope.
@@ -899,7 +900,7 @@ namespace Galdara.ENCAnalyzeTool
                 uint idx2;
                 // idx1 and idx2 and the edge lists from this call feed SharedCellBoundaryEdges.
                 // That order must be kept.
-                ILine sharedCatcov = DataLimitLine.SharedDatCovCellBoundary(s57Cell1, s57Cell2, dataCovIntersect, tolerance, out lstS57Edge1, out lstS57Edge2, out idx1, out idx2);
+                ILine sharedCatcov = DataLimitLine.SharedDatCovCellBoundary(s57Cell1, s57Cell2, dataCovIntersect, catcovTest, out lstS57Edge1, out lstS57Edge2, out idx1, out idx2);
 
                 if (sharedCatcov == null)
                 {
@@ -909,8 +910,8 @@ namespace Galdara.ENCAnalyzeTool
 
                 if (rep.Length == 0)
                 {
-                    DataLimitLine.SharedCellBoundaryEdges(s57Cell1, sharedCatcov, lstS57Edge1, idx1, tolerance);
-                    DataLimitLine.SharedCellBoundaryEdges(s57Cell2, sharedCatcov, lstS57Edge2, idx2, tolerance);
+                    DataLimitLine.SharedCellBoundaryEdges(s57Cell1, sharedCatcov, lstS57Edge1, idx1, catcovTest);
+                    DataLimitLine.SharedCellBoundaryEdges(s57Cell2, sharedCatcov, lstS57Edge2, idx2, catcovTest);
 
                     if (s57Cell1.DctDataLimitEdgeRcids.Count == 0 || s57Cell2.DctDataLimitEdgeRcids.Count == 0)
                     {
@@ -947,7 +948,7 @@ namespace Galdara.ENCAnalyzeTool
             // and an empty pairing becomes error 3.
             if (rep.Length == 0)
             {
-                DataLimitLine.PairDataLimitLines2(s57Cell1, s57Cell2, ref lstDataLimitMatch);
+                DataLimitLine.PairDataLimitLines2(s57Cell1, s57Cell2, out lstDataLimitMatch);
 
                 if (lstDataLimitMatch.Count == 0)
                 {
