@@ -1149,6 +1149,7 @@ namespace Galdara.S57Objects
 
 			//For each shared rcid merge the enexted segment lists.
 			Dictionary<uint, List<ILine>> dCovRcideLinePair = new Dictionary<uint, List<ILine>>();
+			Dictionary<uint, List<S57Edge>> dCovRcidEdges = new Dictionary<uint, List<S57Edge>>();
 			foreach (S57Feature s57f in dataCovFts)
 			{
 				var s57EdgeGeoms = from s57e in s57Cell1.S57Edges
@@ -1156,8 +1157,8 @@ namespace Galdara.S57Objects
 								   select s57e;
 
 				List<S57Edge> lstS57EdgeGeoms = new List<S57Edge>(s57EdgeGeoms);
-				// lstEdges1 is reassigned for each coverage feature, so the out value holds the
-				// edges of the last feature only.
+				// lstEdges1 is reassigned for each coverage feature; the out value becomes the
+				// edges of the coverage picked below.
 				lstEdges1 = new List<S57Edge>(lstS57EdgeGeoms);
 				SelectEdgesOnBoundary(lCellBorder, lstEdges1, bHor);
 				List<ILine> lstSegments = new List<ILine>();
@@ -1167,6 +1168,7 @@ namespace Galdara.S57Objects
 				if (lstEdges1.Count > 0)
 				{
 					dCovRcideLinePair.Add(s57f.RCID, lstSegments);
+					dCovRcidEdges.Add(s57f.RCID, lstEdges1);
 				}
 			}
 
@@ -1174,6 +1176,7 @@ namespace Galdara.S57Objects
 
 			//For each shared rcid merge the enexted segment lists.
 			Dictionary<uint, List<ILine>> dCovRcideLinePair2 = new Dictionary<uint, List<ILine>>();
+			Dictionary<uint, List<S57Edge>> dCovRcidEdges2 = new Dictionary<uint, List<S57Edge>>();
 			foreach (S57Feature s57f in dataCovFts)
 			{
 				var s57EdgeGeoms = from s57e in s57Cell2.S57Edges
@@ -1191,6 +1194,7 @@ namespace Galdara.S57Objects
 				if (lstEdges2.Count > 0)
 				{
 					dCovRcideLinePair2.Add(s57f.RCID, lstSegments);
+					dCovRcidEdges2.Add(s57f.RCID, lstEdges2);
 				}
 			}
 
@@ -1257,6 +1261,8 @@ namespace Galdara.S57Objects
 				l1t = tempIL[0];
 				l2t = tempIL[1];
 			}
+			lstEdges1 = dCovRcidEdges[rcid1];
+			lstEdges2 = dCovRcidEdges2[rcid2];
 
 			//Performance improvement: If two lines intersect, cell boundaries are identical, the routine should return the 
 			//line to set differed trim setting.
