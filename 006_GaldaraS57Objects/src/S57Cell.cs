@@ -310,6 +310,10 @@ namespace Galdara.S57Objects
                     edges.Add(edge);
                 }
             }
+            // A cell without data coverage, such as an error overlay, has no envelope.
+            if (edges.Count == 0)
+            { return; }
+
             //From the edges, we get the points
             int epnt = edges.Count();
             List<IPoint> pnts = new List<IPoint>();
