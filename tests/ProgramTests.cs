@@ -109,6 +109,27 @@ namespace Galdara.Tests
         }
 
         [Fact]
+        public void Help_OpensTheHelpFileInTheViewer()
+        {
+            string dir = Galdara.Tests.Cells.NewDir();
+            string viewer = System.IO.Path.Combine(dir, "viewer");
+            System.IO.File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > " + dir + "/shown\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
+            System.Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            frmTool form = Ui.Open();
+            ToolStripDropDownButton help = (ToolStripDropDownButton)((ToolStrip)form.Controls.Find("toolStrip1", true)[0]).Items["tsddbHelp"];
+            help.DropDownItems["helpStripMenuItem"].PerformClick();
+            string shown = System.IO.Path.Combine(dir, "shown");
+            for (int i = 0; i < 100 && !System.IO.File.Exists(shown); i++)
+                System.Threading.Thread.Sleep(50);
+            System.Threading.Thread.Sleep(100);
+            string chm = System.IO.File.ReadAllText(shown).Trim().Replace('\\', '/');
+            Assert.EndsWith("/Help/ENC_Harmonization_Checker_1.0.chm", chm);
+            Assert.True(System.IO.File.Exists(chm));
+            form.Close();
+        }
+
+        [Fact]
         public void Close_SavesTolerancesAndFoldersForTheNextStart()
         {
             try
