@@ -236,9 +236,8 @@ namespace Galdara.Geometries
             var pd = 1.0 / (A1 * B2 - A2 * B1);
             var x = (B1 * C2 - B2 * C1) * pd;
 
-            // Hum...we know the common point on the given line
-            // is determined by the y value of the points:
-            var y = Y2;
+            // y from the line equation of a line that is not vertical.
+            var y = (X2 - X1 != 0) ? A1 * x + C1 : A2 * x + C2;
             pi = new Point(x, y);
         }
 
@@ -413,7 +412,9 @@ namespace Galdara.Geometries
             if (Math.Sign(ang1) != Math.Sign(ang2))
             {
                 // tilt in opposite direction
-                ang = Math.Abs(ang1 + ang2);
+                ang = Math.Abs(ang1 - ang2);
+                if (ang > Math.PI / 2.0)
+                    ang = Math.PI - ang;
             }
             else
             {
@@ -606,9 +607,8 @@ namespace Galdara.Geometries
                 double dist1b = Math.Sqrt((p1.X - p3r.X) * (p1.X - p3r.X) + (p1.Y - p3r.Y) * (p1.Y - p3r.Y));
                 double dist2b = Math.Sqrt((p2.X - p4r.X) * (p2.X - p4r.X) + (p2.Y - p4r.Y) * (p2.Y - p4r.Y));
 
-                // The reversed pairing is kept only if both of its distances beat dist1a. dist2a
-                // is not compared.
-                if (dist1b < dist1a && dist2b < dist1a)    // reversed order was better
+                // The reversed pairing is kept only if both of its distances beat the forward ones.
+                if (dist1b < dist1a && dist2b < dist2a)    // reversed order was better
                 {
                     dist1 = dist1b;
                     dist2 = dist2b;
@@ -776,9 +776,8 @@ namespace Galdara.Geometries
 
         /// <summary>
         /// Does not check that the lines are collinear or touching. Two parallel separate lines
-        /// still merge into one spanning the leftmost and rightmost points. Vertical lines have
-        /// equal X everywhere, so pMin and pMax are both the first point and the result has zero
-        /// length.
+        /// still merge into one spanning the leftmost and rightmost points (lowest and highest for
+        /// vertical lines).
         /// </summary>
         public static bool MergedLine(ILine l1, ILine l2, out ILine lm)
         {
@@ -793,6 +792,11 @@ namespace Galdara.Geometries
             var pMin = points.Find(p => p.X == xmin);
             double xmax = points.Max(p => p.X);
             var pMax = points.Find(p => p.X == xmax);
+            if (xmin == xmax)
+            {
+                pMin = points.Find(p => p.Y == points.Min(q => q.Y));
+                pMax = points.Find(p => p.Y == points.Max(q => q.Y));
+            }
             lm = new Line(pMin, pMax);
 
             return true;

@@ -69,19 +69,19 @@ namespace Galdara.Geometries
 
 
         /// <summary>
-        /// An index equal to the last position appends after the last point instead of inserting
-        /// before it. An index past the end only shows a message box and adds nothing. A negative
-        /// index reaches List.Insert and throws.
+        /// Inserts before the point at index; an index equal to the count appends. An index past
+        /// the end only shows a message box and adds nothing. A negative index reaches List.Insert
+        /// and throws.
         /// </summary>
         public void InsertPoint(int index, IPoint point)
         {
-            if (index > m_pntColl.Count - 1)
+            if (index > m_pntColl.Count)
             {
                 System.Windows.Forms.MessageBox.Show(index.ToString() +
-                                   " out of index range (0..." + (m_pntColl.Count - 1).ToString() +
+                                   " out of index range (0..." + m_pntColl.Count.ToString() +
                                    ")");
             }
-            else if (index == m_pntColl.Count - 1)
+            else if (index == m_pntColl.Count)
             {
                 m_pntColl.Add(point);
             }

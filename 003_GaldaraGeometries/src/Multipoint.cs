@@ -219,9 +219,10 @@ namespace Galdara.Geometries
 
         #region convex hull
         /// <summary>
-        /// Uses only X values and changes neither the list nor anything the caller receives.
+        /// Gift wrapping from the leftmost point; returns the hull's points in order (at least 3
+        /// points needed).
         /// </summary>
-        public static void convexHull(List<IPoint> lstPoints, bool onEdge)
+        public static List<IPoint> convexHull(List<IPoint> lstPoints, bool onEdge)
         {
             // There must be at least 3 lstPointss
             int n = lstPoints.Count;
@@ -239,9 +240,11 @@ namespace Galdara.Geometries
             // This bool[] array indicates whether the specified lstPoints
             // is already inside the hull
             bool[] markForInclusion = new bool[n];
+            List<IPoint> hull = new List<IPoint>();
 
             do
             {
+                hull.Add(lstPoints[leftmost]);
                 int candidate = -1;
                 double bestDistance = 0;
                 if (onEdge == true)
@@ -258,11 +261,13 @@ namespace Galdara.Geometries
                         if (candidate == -1)
                             candidate = testHull;
 
-                        // Negative when the test point and the current candidate lie on opposite
-                        // sides in X of the current point.
-                        double evenOdd = (lstPoints[testHull].X - lstPoints[leftmost].X) * (lstPoints[candidate].X - lstPoints[leftmost].X);
+                        // Negative when the test point lies right of the line from the current point
+                        // to the current candidate.
+                        double evenOdd = (lstPoints[candidate].X - lstPoints[leftmost].X) * (lstPoints[testHull].Y - lstPoints[leftmost].Y) -
+                            (lstPoints[candidate].Y - lstPoints[leftmost].Y) * (lstPoints[testHull].X - lstPoints[leftmost].X);
                         //---distance for min outline
-                        double distance = (lstPoints[testHull].X - lstPoints[leftmost].X) * (lstPoints[testHull].X - lstPoints[leftmost].X);
+                        double distance = (lstPoints[testHull].X - lstPoints[leftmost].X) * (lstPoints[testHull].X - lstPoints[leftmost].X) +
+                            (lstPoints[testHull].Y - lstPoints[leftmost].Y) * (lstPoints[testHull].Y - lstPoints[leftmost].Y);
 
                         // With onEdge, collinear ties keep the nearest point; otherwise they keep
                         // the farthest.
@@ -294,11 +299,11 @@ namespace Galdara.Geometries
                         }
                     }
                 }
-                // The loop ends when it returns to the start point; if that never happens it does
-                // not end.
+                // The loop ends when it returns to the start point.
                 leftmost = candidate;
                 markForInclusion[leftmost] = true;
             } while (start != leftmost);
+            return hull;
         }
         #endregion
 

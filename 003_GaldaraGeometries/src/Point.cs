@@ -6,25 +6,14 @@ using System.Linq;
 namespace Galdara.Geometries
 {
               
-	/// <summary>
-	/// Coordinates are per instance, but the Z flag and the ID are static, so every Point shares
-	/// one hasZ and one ID value.
-	/// </summary>
 	public class Point : IEquatable<Point>, IPoint, IGeometry, ISpatialRelations, IProximity
 	{
 
 		double m_X;
 		double m_Y;
 		double m_Z;
-        /// <summary>
-        /// Static: once any Point is built with a Z value, equality and hashing of every Point
-        /// include Z.
-        /// </summary>
-        static bool m_hasZ = false;
-        /// <summary>
-        /// Static: setting ID on one point changes the ID read back from all points.
-        /// </summary>
-        static uint m_id = 0;
+        bool m_hasZ = false;
+        uint m_id = 0;
 
         #region Constructor
 
@@ -47,9 +36,6 @@ namespace Galdara.Geometries
             m_id = id;
         }
 
-        /// <summary>
-        /// Sets the shared Z flag to true for all points, not only this one.
-        /// </summary>
         public Point(double x, double y, double z)
         {
             m_X = x;
@@ -67,14 +53,11 @@ namespace Galdara.Geometries
             m_hasZ = true;
         }
 
-        /// <summary>
-        /// The Z flag is copied only when the source has Z; a source without Z leaves the shared
-        /// flag as it was.
-        /// </summary>
         public Point(IPoint point)
         {
             m_X = point.X;
             m_Y = point.Y;
+            m_id = point.ID;
             if (point.hasZ==true)
             {
                 m_Z = point.Z;
@@ -114,7 +97,7 @@ namespace Galdara.Geometries
         #region Equality
 
         /// <summary>
-        /// Hash follows the shared Z flag so it stays consistent with Equals; XOR makes (1,2) and
+        /// Hash follows the Z flag so it stays consistent with Equals; XOR makes (1,2) and
         /// (2,1) hash alike.
         /// </summary>
         public override int GetHashCode()
@@ -128,12 +111,11 @@ namespace Galdara.Geometries
             }
 		}
 
-		/// <summary>
-		/// No null check: comparing a null Point with == dereferences it and throws.
-		/// </summary>
 		public static bool operator ==(Point p1, Point p2)
 		{
-			if (m_hasZ==true)
+			if (ReferenceEquals(p1, p2) || ReferenceEquals(p1, null) || ReferenceEquals(p2, null))
+				return ReferenceEquals(p1, p2);
+			if (p1.m_hasZ==true)
             {
                 return p1.X == p2.X
                   && p1.Y == p2.Y
@@ -148,7 +130,9 @@ namespace Galdara.Geometries
 
 		public static bool operator !=(Point p1, Point p2)
 		{
-            if (m_hasZ == true)
+            if (ReferenceEquals(p1, p2) || ReferenceEquals(p1, null) || ReferenceEquals(p2, null))
+                return !ReferenceEquals(p1, p2);
+            if (p1.m_hasZ == true)
             {
                 return !(p1.X == p2.X
                   && p1.Y == p2.Y
@@ -161,13 +145,10 @@ namespace Galdara.Geometries
             }
 		}
 
-		/// <summary>
-		/// A non-Point object gives a null point here, and the == operator then throws on it.
-		/// </summary>
 		public override bool Equals(object obj)
 		{
 			Point point = obj as Point;
-			if (obj==null) 
+			if (point==null) 
 				return false;
 			return this == point;
 		}
@@ -610,8 +591,7 @@ namespace Galdara.Geometries
 
         /// <summary>
         /// Sign of the cross product: 1 when P_test is left of P1-&gt;P2, -1 when it is right. When
-        /// they are collinear, 0 is returned only if P_test lies within the segment, for vertical
-        /// and horizontal edges.
+        /// they are collinear, 0 is returned only if P_test lies within the segment.
         /// </summary>
         private static int IsLeft(IPoint P1, IPoint P2, IPoint P_test)
         {
@@ -644,8 +624,10 @@ namespace Galdara.Geometries
                     else
                         return -1;
                 }
-                else
+                else if (Math.Min(P1.X, P2.X) <= P_test.X && P_test.X <= Math.Max(P1.X, P2.X))
                     return 0;
+                else
+                    return -1;
             }
 
             return -1;

@@ -44,9 +44,8 @@ namespace Galdara.Geometries
 
 
         /// <summary>
-        /// Sums ring areas as exterior minus holes. Each ring's Area() is halved here, so
-        /// IRing.Area must return twice the signed area. For example, an outer 10x10 ring gives
-        /// 200/2 = 100, and a 2x2 hole gives 4, leaving 96.
+        /// Sums ring areas as exterior minus holes. For example, an outer 10x10 ring gives 100,
+        /// and a 2x2 hole gives 4, leaving 96.
         /// </summary>
         public double Area()
         {
@@ -54,7 +53,7 @@ namespace Galdara.Geometries
             for (int i = 0; i < m_lstRings.Count; i++)
             {
                 IRing r = m_lstRings[i];
-                double ar = ((IArea)r).Area() / 2.0;
+                double ar = ((IArea)r).Area();
                 ar = Math.Abs(ar);
 
                 // Any ring seen while the running total is still zero becomes the base. A

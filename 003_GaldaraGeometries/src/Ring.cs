@@ -130,17 +130,19 @@ namespace Galdara.Geometries
         }
 
         /// <summary>
-        /// Distinct drops the repeated closing point, leaving the ring open, which the closed-ring
-        /// routines rely on.
+        /// Keeps the first of each repeated point; a closed ring stays closed.
         /// </summary>
         public void RemoveDuplicates()
         {
+            bool bClosed = m_pntColl.Count > 1 && m_pntColl[0].Equals(m_pntColl[m_pntColl.Count - 1]);
 
             IEnumerable<IPoint> distinctPoints =
                         (from p in m_pntColl
                            select p).Distinct();
 
             m_pntColl = distinctPoints.ToList();
+            if (bClosed)
+                m_pntColl.Add(m_pntColl[0]);
             
         }
     
