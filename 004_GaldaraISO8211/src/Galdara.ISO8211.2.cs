@@ -335,7 +335,8 @@ namespace Galdara.ISO8211
 			m_writerBase.haveRecIdenField = false;
 			m_writerBase.prodType = prodType;
 			m_writerBase.lexicalLevel = lexLevel;
-
+			m_writerBase.ddr = new ISO8211DDR();
+			m_writerBase.recIdentField = new ISO8211RecordIdentifierField();
 		}
 
 		public ISO8211Writer(ISO8211StreamWriter bw, string title, ArrayList iso8211FieldsStructure, short prodType, short lexLevel)
@@ -365,6 +366,18 @@ namespace Galdara.ISO8211
 			}
 		}
 
+		public ISO8211StreamWriter StreamWriter
+		{
+			get
+			{
+				return m_writerBase.binaryWriter;
+			}
+			set
+			{
+				m_writerBase.binaryWriter = value;
+			}
+		}
+
 		public ArrayList ISO8211FieldFormatList
 		{
 			get
@@ -386,8 +399,7 @@ namespace Galdara.ISO8211
 			}
 			set
 			{
-				// Any assignment turns reuse on, even false. Reuse can't be turned off once set.
-				m_writerBase.droppedLeaderAndDir = true;
+				m_writerBase.droppedLeaderAndDir = value;
 			}
 		}
 
@@ -571,7 +583,7 @@ namespace Galdara.ISO8211
 						}
 						else
 						{
-							isoConverter.AddEmptySubfield(genBuffer);
+							genBuffer.WriteUT();
 						}
 
 						// Only the last matched subfield decides this flag, and the flag is passed
@@ -1236,7 +1248,7 @@ namespace Galdara.ISO8211
 			pastDrEnd = 0;
 			iso8211DR = new ISO8211DR();
 
-			AttachReader(reader);
+			isDone = !AttachReader(reader);
 		}
 
 		public bool AttachReader(ISO8211Reader reader)
@@ -1263,8 +1275,8 @@ namespace Galdara.ISO8211
 
 			catch(Exception e)
 			{
-				// Errors are shown in a message box and the method returns false. The iterator is
-				// not marked done.
+				// Errors are shown in a message box and the method returns false, which marks a
+				// new iterator done.
 				System.Windows.Forms.MessageBox.Show(e.ToString());
 				bRet = false;
 			}

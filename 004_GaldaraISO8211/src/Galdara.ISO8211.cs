@@ -47,30 +47,34 @@ namespace Galdara.ISO8211
 		} ;
 		public bool GetA(ref String val)
 		{
-			if (m_type == iso8211SubfieldType.A)
-				if (m_value != null)
-					val = (string)m_value;
+			if (m_type == iso8211SubfieldType.A && m_value != null)
+				val = (string)m_value;
+			else
+				return false;
 			return true;
 		}
 		public bool GetI(ref Int32 val)
 		{
-			if (m_type == iso8211SubfieldType.I)
-				if (m_value != null)
-					val = (int)m_value;
+			if (m_type == iso8211SubfieldType.I && m_value != null)
+				val = (int)m_value;
+			else
+				return false;
 			return true;
 		}
 		public bool GetR(ref Double val)
 		{
-			if (m_type == iso8211SubfieldType.R)
-				if (m_value != null)
-					val = (double)m_value;
+			if (m_type == iso8211SubfieldType.R && m_value != null)
+				val = (double)m_value;
+			else
+				return false;
 			return true;
 		}
 		public bool GetBUI8(ref Byte val)
 		{
-			if (m_type == iso8211SubfieldType.BUI8)
-				if (m_value != null)
-					val = Convert.ToByte(m_value);
+			if (m_type == iso8211SubfieldType.BUI8 && m_value != null)
+				val = Convert.ToByte(m_value);
+			else
+				return false;
 			return true;
 		}
 		public bool GetBUI16(ref UInt16 val)
@@ -91,9 +95,10 @@ namespace Galdara.ISO8211
 		}
 		public bool GetBUI32(ref UInt32 val)
 		{
-			if (m_type == iso8211SubfieldType.BUI32)
-				if (m_value != null)
-					val = Convert.ToUInt32(m_value);
+			if (m_type == iso8211SubfieldType.BUI32 && m_value != null)
+				val = Convert.ToUInt32(m_value);
+			else
+				return false;
 			return true;
 		}
 		public bool GetBI8(ref SByte val)
@@ -106,23 +111,26 @@ namespace Galdara.ISO8211
 		}
 		public bool GetBI16(ref Int16 val)
 		{
-			if (m_type == iso8211SubfieldType.BI16)
-				if (m_value != null)
-					val = Convert.ToInt16(m_value);
+			if (m_type == iso8211SubfieldType.BI16 && m_value != null)
+				val = Convert.ToInt16(m_value);
+			else
+				return false;
 			return true;
 		}
 		public bool GetBI24(ref Int32 val)
 		{
-			if (m_type == iso8211SubfieldType.BI24)
-				if (m_value != null)
-					val = (Int32)m_value;
+			if (m_type == iso8211SubfieldType.BI24 && m_value != null)
+				val = (Int32)m_value;
+			else
+				return false;
 			return true;
 		}
 		public bool GetBI32(ref Int32 val)
 		{
-			if (m_type == iso8211SubfieldType.BI32)
-				if (m_value != null)
-					val = Convert.ToInt32(m_value);
+			if (m_type == iso8211SubfieldType.BI32 && m_value != null)
+				val = Convert.ToInt32(m_value);
+			else
+				return false;
 			return true;
 		}
 		public bool SetA(ref String val)
@@ -536,7 +544,7 @@ namespace Galdara.ISO8211
 					break;
 
 				case 5:
-					fldFormat.DataTypeCode = iso8211DataTypeCode.char_string;
+					fldFormat.DataTypeCode = iso8211DataTypeCode.bit_string;
 					break;
 
 				case 6:
@@ -554,8 +562,8 @@ namespace Galdara.ISO8211
 			
 
 			string strArray = ddrField.FormatControls;
-			strArray = strArray.TrimStart('(');
-			strArray = strArray.TrimEnd(')');
+			int iOpen = strArray.Length - strArray.TrimStart('(').Length;
+			strArray = strArray.Substring(iOpen, strArray.Length - 2 * iOpen);
 			string[] arrFormatCntrls = strArray.Split(',');
 			List<string> lstFormatCntrls = new List<string>();
 			MakeSubFieldFormatCntrlsList(arrFormatCntrls, lstFormatCntrls);
@@ -674,7 +682,7 @@ namespace Galdara.ISO8211
 						iso8211SubFieldFormat.Delimiter = (char)ISO8211Utilities.iso8211UnitTerminator;
 					}			
 			
-				
+					iso8211SubFieldFormat.Converter = new ISO8211ConverterI();
 				}
 				else if (strFormatCntrl.StartsWith("B"))
 				{
@@ -948,10 +956,8 @@ namespace Galdara.ISO8211
 			}
 			set 
 			{
-				if ( m_reuseLeaderAndDir == value )
-				{
-					m_leaderDR.LeaderIdentifier = 'R';
-				}
+				m_reuseLeaderAndDir = value;
+				m_leaderDR.LeaderIdentifier = value ? 'R' : 'D';
 			}
 		}
 

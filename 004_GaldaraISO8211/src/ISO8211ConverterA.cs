@@ -114,8 +114,8 @@ namespace Galdara.ISO8211
                 return 0;
             }
 
-            // The value is cut to length characters but not padded when shorter.
-            buffer.WriteData(data, Math.Min(length, data.Length));
+            // The value is cut to length characters and padded with blanks when shorter.
+            buffer.WriteData(data.PadRight(length), length);
 
             return 0;
         }

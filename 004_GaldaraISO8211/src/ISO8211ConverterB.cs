@@ -150,12 +150,12 @@ namespace Galdara.ISO8211
             }
             else if (subfield.Label == "LNAM")
             {
-                // The agency code comes from foid_agen, not from data. The 10 FIDN digits start at
-                // index 2 and the 5 FIDS digits at index 12.
+                // The agency code comes from foid_agen, not from data. The 10 FIDN digits and the
+                // 5 FIDS digits end the string, after an agency code of any width.
                 ushort agen = Convert.ToUInt16(foid_agen);
-                string id = data.Substring(2, 10);
+                string id = data.Substring(data.Length - 15, 10);
                 uint fidn = Convert.ToUInt32(id);
-                string fids = data.Substring(12, 5);
+                string fids = data.Substring(data.Length - 5, 5);
                 int lnam = Convert.ToInt32(fids);
 
                 byte[] agenBuff = BitConverter.GetBytes(agen);

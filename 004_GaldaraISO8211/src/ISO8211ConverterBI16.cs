@@ -28,8 +28,8 @@ namespace Galdara.ISO8211
 
             System.Char[] chars = new System.Char[2];
             Array.Copy(data, 0, chars, 0, 2);
-            Byte[] code;
-            code = System.Text.Encoding.Default.GetBytes(chars);
+            // Each char holds one byte, as AddSubfield writes it.
+            Byte[] code = { (byte)chars[0], (byte)chars[1] };
             // ToInt16 sign-extends into the int, so bytes FF FF give -1.
             Int32 value = BitConverter.ToInt16(code, 0);
             genSubfield.SetBI16(ref value);
@@ -68,14 +68,7 @@ namespace Galdara.ISO8211
             Byte[] code;
             code = BitConverter.GetBytes(subValue);
             
-            System.Char[] chars = new System.Char[code.Length];
-            for (int i = 0; i < code.Length; i++)
-            {
-                // Each byte is widened to a char with no encoding, so 0x80 becomes U+0080.
-                chars[i] = (char)code[i];
-            }            
-
-            buffer.WriteData(chars);
+            buffer.WriteData(code, 0, 2);
             
             // The return value is the written value itself, not a byte count, while the unsigned
             // converters return 0.

@@ -48,8 +48,7 @@ namespace Galdara.ISO8211
 
             byte[] bytesInt = new byte[4];
 
-            // A failed copy, for example when the data holds fewer than four bytes, is only
-            // logged. The subfield stays unset and the usual count is still returned.
+            // A failed copy, for example when the data holds fewer than four bytes, returns -1.
             try
             {
                 Array.Copy(data, 0, bytesInt, 0, 4);
@@ -62,6 +61,7 @@ namespace Galdara.ISO8211
                 Console.WriteLine("!!!! ");
                 Console.WriteLine(ex.ToString());
                 Console.WriteLine("");
+                return -1;
             }
 
             return multiplicators;

@@ -55,12 +55,7 @@ namespace Galdara.ISO8211
                 return 0;
             }
 
-            System.Char[] chars = new System.Char[1];
-            // Casting a negative sbyte to char wraps it, for example -1 becomes 0xFFFF, and the
-            // char overload of WriteData then decides how that is stored.
-            chars[0] = (char)subValue;
-
-            buffer.WriteData(chars);                
+            buffer.WriteData((byte)subValue);
           
             return 0;
         }

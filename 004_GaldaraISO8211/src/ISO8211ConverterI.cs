@@ -10,8 +10,7 @@ namespace Galdara.ISO8211
         }
 
         /// <summary>
-        /// Expects at least 4 bytes after encoding, read as a little-endian Int32; fewer bytes
-        /// throw.
+        /// Reads the decimal digits that AddSubfield and AddFixedSubfield write; blanks give 0.
         /// </summary>
         public override int MakeFixedSubfield(int length, Char[] data, GeneralSubfield genSubfield)
         {
@@ -20,9 +19,8 @@ namespace Galdara.ISO8211
                 Char[] tmp = new Char[length];
                 Array.Copy(data, 0, tmp, 0, length);
 
-                byte[] btmp = Encoding.Default.GetBytes(tmp);
-
-                int num = BitConverter.ToInt32(btmp, 0);
+                int num;
+                int.TryParse(new string(tmp), System.Globalization.NumberStyles.Integer, m_provider, out num);
                 genSubfield.SetI(ref num);
             }
             else
@@ -38,10 +36,8 @@ namespace Galdara.ISO8211
         {
             if (length > 0)
             {
-                byte[] tmp = new byte[length];
-                Array.Copy(data, 0, tmp, 0, length);
-
-                int num = BitConverter.ToInt32(tmp, 0);
+                int num;
+                int.TryParse(Encoding.ASCII.GetString(data, 0, length), System.Globalization.NumberStyles.Integer, m_provider, out num);
                 genSubfield.SetI(ref num);
             }
             else
@@ -74,8 +70,8 @@ namespace Galdara.ISO8211
                 return 0;
             }
 
-            // The value is zero-padded to the width; WriteData then receives the width.
-            string str = i.ToString().PadLeft(lenght, '0');
+            // The value is zero-padded to the width, after the sign; WriteData then receives the width.
+            string str = i < 0 ? "-" + (-(long)i).ToString().PadLeft(lenght - 1, '0') : i.ToString().PadLeft(lenght, '0');
 
             buffer.WriteData(str, lenght);
 

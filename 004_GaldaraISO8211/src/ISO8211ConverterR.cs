@@ -85,7 +85,8 @@ namespace Galdara.ISO8211
             }
 
             CultureInfo ci = new CultureInfo("en-US");
-            string str = r.ToString(ci).PadLeft(lenght, '0');
+            // Zeros go after the sign.
+            string str = r < 0 ? "-" + (-r).ToString(ci).PadLeft(lenght - 1, '0') : r.ToString(ci).PadLeft(lenght, '0');
 
             buffer.WriteData(str, lenght);
 

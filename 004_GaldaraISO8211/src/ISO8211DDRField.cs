@@ -25,8 +25,7 @@ namespace Galdara.ISO8211
 
         /// <summary>
         /// Parses a descriptive field from its binary data: the first two bytes are the structure
-        /// and type codes, and the first 9 bytes are the control part, of length
-        /// FieldControlLength. After them, the name, array descriptor and format controls are
+        /// and type codes, and the first FieldControlLength bytes are the control part. After them, the name, array descriptor and format controls are
         /// separated by 0x1F.
         /// </summary>
         public ISO8211DDRField(ISO8211DDRLeader ddrLeader, ISO8211Field isoField)
@@ -41,7 +40,7 @@ namespace Galdara.ISO8211
 
             string fieldName = m_utf8.GetString(data);
 
-            fieldName = fieldName.Substring(9);
+            fieldName = fieldName.Substring(m_fieldControlLength);
             // At least three parts must exist or the indexing below throws.
             string[] subFields = fieldName.Split('\x1f');
 

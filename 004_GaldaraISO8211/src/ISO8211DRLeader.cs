@@ -64,6 +64,7 @@ namespace Galdara.ISO8211
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
+                throw;
             }
         }
     }

@@ -49,14 +49,16 @@ namespace Galdara.ISO8211
 
         public ISO8211Field(GeneralBuffer genBuffer)
         {
-            // The Data stream and its character view are taken from genBuffer, whose Data stream
-            // is closed afterwards.
+            // The Data stream, its bytes and their character view are taken from genBuffer, whose
+            // Data stream is closed afterwards.
             m_size = genBuffer.Data.Length;
             
             genBuffer.Data.WriteTo(m_dataStream);
+            m_bindata = genBuffer.Data.ToArray();
+            m_bsize = m_bindata.Length;
             genBuffer.Data.Close();
 
-            m_data = genBuffer.Data.ToString().ToCharArray();
+            m_data = Array.ConvertAll(m_bindata, b => (char)b);
         }    
         #endregion
 
@@ -191,6 +193,7 @@ namespace Galdara.ISO8211
                 Console.WriteLine("!!!!!");
                 Console.WriteLine(e.ToString());
                 Console.WriteLine(" ");
+                throw;
             }
         }
         #endregion
