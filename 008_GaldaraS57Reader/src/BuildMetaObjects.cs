@@ -226,25 +226,25 @@ namespace Galdara.S57Reader
             // SLAT
             separatorInd = Array.IndexOf<char>(buff, (char)ValueConverter.UNIT_SEPARATOR_LEVEL1, ind);
             len = separatorInd - ind;
-            catd.SLAT = Convert.ToDouble(new string(buff, ind, len), provider);
+            catd.SLAT = len > 0 ? Convert.ToDouble(new string(buff, ind, len), provider) : 0;
             ind = ind + len + 1;
 
             // WLON
             separatorInd = Array.IndexOf<char>(buff, (char)ValueConverter.UNIT_SEPARATOR_LEVEL1, ind);
             len = separatorInd - ind;
-            catd.WLON = Convert.ToDouble(new string(buff, ind, len), provider);
+            catd.WLON = len > 0 ? Convert.ToDouble(new string(buff, ind, len), provider) : 0;
             ind = ind + len + 1;
 
             // NLAT
             separatorInd = Array.IndexOf<char>(buff, (char)ValueConverter.UNIT_SEPARATOR_LEVEL1, ind);
             len = separatorInd - ind;
-            catd.NLAT = Convert.ToDouble(new string(buff, ind, len), provider);
+            catd.NLAT = len > 0 ? Convert.ToDouble(new string(buff, ind, len), provider) : 0;
             ind = ind + len + 1;
 
             // ELON
             separatorInd = Array.IndexOf<char>(buff, (char)ValueConverter.UNIT_SEPARATOR_LEVEL1, ind);
             len = separatorInd - ind;
-            catd.ELON = Convert.ToDouble(new string(buff, ind, len), provider);
+            catd.ELON = len > 0 ? Convert.ToDouble(new string(buff, ind, len), provider) : 0;
             ind = ind + len + 1;
 
             // CRCS

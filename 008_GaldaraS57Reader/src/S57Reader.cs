@@ -43,7 +43,7 @@ namespace Galdara.S57Reader
 
             if (File.Exists(m_s57Filename))
             {
-                m_br = new BinaryReader(File.Open(m_s57Filename, FileMode.Open));
+                m_br = new BinaryReader(File.OpenRead(m_s57Filename));
             }
         }
 
@@ -361,6 +361,7 @@ namespace Galdara.S57Reader
                 if (doReopen)
                 {
                     m_br.Close();
+                    m_br = null;
                 }
             }
         }
@@ -550,7 +551,7 @@ namespace Galdara.S57Reader
 
             if (m_br == null)
             {
-                m_br = new BinaryReader(File.Open(m_s57Filename, FileMode.Open));
+                m_br = new BinaryReader(File.OpenRead(m_s57Filename));
                 doReopen = true;
             }
 
@@ -581,6 +582,7 @@ namespace Galdara.S57Reader
             if (doReopen)
             {
                 m_br.Close();
+                m_br = null;
             }
 
             return lead;

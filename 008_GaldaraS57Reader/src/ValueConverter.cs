@@ -82,7 +82,7 @@ namespace Galdara.S57Reader
         // byte[] byteArr : byte array containing the string
         // int indUnitSepInd : index of the end of the string ("Unit Seperator")
         // int startInd : index of the first character
-        // UInt16 ushLexLevel : denotes the character encoding scheme (lexical level) 1 = code page 1252, otherwise UCS-2
+        // UInt16 ushLexLevel : denotes the character encoding scheme (lexical level) 0 and 1 = code page 1252, 2 = UCS-2
         //-----------------------------
         public static string GetString(byte[] byteArr, int indUnitSepInd , int startInd , UInt16 ushLexLevel)
         {
@@ -96,7 +96,7 @@ namespace Galdara.S57Reader
             Array.Copy(byteArr, startInd, paramString, 0, paramString.Length);
 
             // Lexical levels: UCS-2 or ASCII
-            if (ushLexLevel == 1)
+            if (ushLexLevel != 2)
                 resultStr = Encoding.GetEncoding(1252).GetString(paramString);
             // UCS-2
             else
@@ -117,7 +117,7 @@ namespace Galdara.S57Reader
         // byte[] byteArr : byte array containing the string 
         // int stringLength : length of the string in bytes
         // int startInd : index of the first character
-        // UInt16 ushLexLevel : denotes the character encoding scheme (lexical level) 1 = code page 1252, otherwise UCS-2
+        // UInt16 ushLexLevel : denotes the character encoding scheme (lexical level) 0 and 1 = code page 1252, 2 = UCS-2
         //-----------------------------
         public static string GetFixedString(byte[] byteArr, int stringLength, int startInd, UInt16 ushLexLevel)
         {
@@ -128,7 +128,7 @@ namespace Galdara.S57Reader
             Array.Copy(byteArr, startInd, paramString, 0, paramString.Length);
 
             // Lexical levels: UCS-2 or ASCII
-            if (ushLexLevel == 1)
+            if (ushLexLevel != 2)
                 resultStr = Encoding.GetEncoding(1252).GetString(paramString);  // ASCII 
             // UCS-2
             else
