@@ -581,9 +581,11 @@ namespace Galdara.ISO8211
 								}
 							}
 						}
-						else
+						else if(iso8211SubfieldType.fixedLength == isoSubfieldFormat.SubFieldType)
 						{
-							genBuffer.WriteUT();
+							// Without a converter the subfield is left empty: blanks over a fixed
+							// width, or just the unit terminator below.
+							genBuffer.WriteData(new string(' ', isoSubfieldFormat.Length), isoSubfieldFormat.Length);
 						}
 
 						// Only the last matched subfield decides this flag, and the flag is passed

@@ -98,13 +98,13 @@ namespace Galdara.S57Objects
 			foreach (uint rcidCatcov2 in dctRids.Keys)
 			{
 				rcidCatcov1 = rcidCatcov2;
-				var tempRcids = from kvp in dctDataLimitEdgeRcids
+				var tempRcids = (from kvp in dctDataLimitEdgeRcids
 								where kvp.Key.rcid1 == rcidCatcov1
-								select kvp;
+								select kvp).ToList();
 
 				// The first matching entry is the one the others are merged into. Merged entries
-				// are taken out of the shared dictionaries, but tempRcids is re-queried each time
-				// it is used, so its indexes shift after a removal.
+				// are taken out of the shared dictionaries; tempRcids is a copy, so its indexes
+				// stay.
 				if (tempRcids.Count() > 1)
 				{
 					rpIndex = tempRcids.ElementAt(0).Key;
@@ -599,12 +599,11 @@ namespace Galdara.S57Objects
 					}
 				}
 
-				// When both end points are nearest to the same line of the other cell, that line
-				// is removed from lstLine. It is matched by reference, so it is removed only if
-				// the same object is in this list.
+				// When both end points are nearest to the same line of the other cell, the marked
+				// segment is removed from lstLine.
 				if (Line.IdenticalLines(lRmStart, lRmEnd, out bool bIdentical))
 				{
-					lstLine.Remove(lRmStart);
+					lstLine.Remove(srcSegm);
 				}
 			}
 		}
@@ -879,13 +878,13 @@ namespace Galdara.S57Objects
 				List<double> lst = new List<double>();
 				DataLimitMatch dlMatch = null;
 
-				IMultipoint mp = dctDataLimitVtxs1[rp1];
+				// The end points are removed from a copy, so the cell's own multipoint keeps them;
+				// a limit of two vertexes keeps both.
+				IMultipoint mp = new Multipoint();
+				mp.AddPoints(new List<IPoint>(dctDataLimitVtxs1[rp1].ToPointCollection()));
 				int cnt = mp.Count();
-				if (cnt > 1)
+				if (cnt > 2)
 				{
-					// This removes the end points in place on the cell's own multipoint. Calling
-					// this twice on the same cell strips two more vertexes, and
-					// PairDataLimitLines2 trims the same collection.
 					mp.RemovePointAt(cnt - 1);
 					mp.RemovePointAt(0);
 				}
@@ -895,6 +894,7 @@ namespace Galdara.S57Objects
 					List<double> tempDists = new List<double>();
 					foreach (IPoint p in mp.ToPointCollection())
 					{
+						lst.Clear();
 						Dictionary<uint, List<ILine>> dDataLimitSegm2 = dctDataLimitSegm2[rp2];
 
 						foreach (uint key in dDataLimitSegm2.Keys)
@@ -908,9 +908,7 @@ namespace Galdara.S57Objects
 							}
 						}
 
-						// lst is never cleared between points or between target lines, so this
-						// minimum covers every distance collected so far for rp1, not just the
-						// current point.
+						// the minimum distance of the current point to the target line
 						double temp = lst.Min();
 						tempDists.Add(temp);
 					}
@@ -923,7 +921,7 @@ namespace Galdara.S57Objects
 					dlMatch = new DataLimitMatch(s57Cell1.CellName, s57Cell2.CellName, rp1.rcid1, rp2.rcid1, 1.0, 1.0, meanDist, minDist, maxDist);
 					dlMatch.Segments1 = s57Cell1.DctDataLimitEdgeSegm[rp1];
 					dlMatch.Segments2 = s57Cell2.DctDataLimitEdgeSegm[rp2];
-					dlMatch.Vertexes1 = s57Cell1.DctDataLimitVtxs[rp1];
+					dlMatch.Vertexes1 = mp;
 					dlMatch.Vertexes2 = s57Cell2.DctDataLimitVtxs[rp2];
 					dlMatch.EdgeRcids1 = s57Cell1.DctDataLimitEdgeRcids[rp1];
 					dlMatch.EdgeRcids2 = s57Cell2.DctDataLimitEdgeRcids[rp2];
@@ -965,7 +963,8 @@ namespace Galdara.S57Objects
 				DataLimitMatch dlMatch = null;
 				Dictionary<RcidPair, double> dctMinPointLineDists = new Dictionary<RcidPair, double>();
 
-				IMultipoint mp = dctDataLimitVtxs1[rp1];
+				IMultipoint mp = new Multipoint();
+				mp.AddPoints(new List<IPoint>(dctDataLimitVtxs1[rp1].ToPointCollection()));
 				int cnt = mp.Count();
 				if (cnt > 1)
 				{
@@ -1006,7 +1005,7 @@ namespace Galdara.S57Objects
 					dlMatch = new DataLimitMatch(s57Cell1.CellName, s57Cell2.CellName, rp1.rcid1, rcidPair.rcid1, 1.0, 1.0, 0, sorted.ElementAt(0).Value, 0);
 					dlMatch.Segments1 = s57Cell1.DctDataLimitEdgeSegm[rp1];
 					dlMatch.Segments2 = s57Cell2.DctDataLimitEdgeSegm[rcidPair];
-					dlMatch.Vertexes1 = s57Cell1.DctDataLimitVtxs[rp1];
+					dlMatch.Vertexes1 = mp;
 					dlMatch.Vertexes2 = s57Cell2.DctDataLimitVtxs[rcidPair];
 					dlMatch.EdgeRcids1 = s57Cell1.DctDataLimitEdgeRcids[rp1];
 					dlMatch.EdgeRcids2 = s57Cell2.DctDataLimitEdgeRcids[rcidPair];
@@ -1199,7 +1198,7 @@ namespace Galdara.S57Objects
 			}
 
 			//Attempt to find data coverage lines that lie in parallel.
-			if (dCovRcideLinePair.Count == 0 && dCovRcideLinePair2.Count == 0)
+			if (dCovRcideLinePair.Count == 0 || dCovRcideLinePair2.Count == 0)
 				return lTemp;
 
 			//Calculate distances.

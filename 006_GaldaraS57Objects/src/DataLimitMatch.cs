@@ -206,9 +206,7 @@ namespace Galdara.S57Objects
 
             IPoint p1 = null, p1End;
             int idxS1, idxSend;
-            // The chain is started from the end with the smaller X. The Y comparison is only
-            // reached when the first end's X is not greater than the other end's X, so it breaks
-            // ties as well as non-ties.
+            // The chain is started from the end with the smaller X; the Y comparison breaks ties.
             S57ObjectSearch.FindEndPoints(lstSegm1, out p1, out p1End,
                 out idxS1, out idxSend);
             IPoint ps = p1;
@@ -218,7 +216,7 @@ namespace Galdara.S57Objects
                 ps = p1End;
                 idxS = idxSend;
             }
-            else if (p1.Y > p1End.Y)
+            else if (p1.X == p1End.X && p1.Y > p1End.Y)
             {
                 ps = p1End;
                 idxS = idxSend;
@@ -249,7 +247,7 @@ namespace Galdara.S57Objects
                 ps = p2End;
                 idxS = idxS2end;
             }
-            else if (p2.Y > p2End.Y)
+            else if (p2.X == p2End.X && p2.Y > p2End.Y)
             {
                 ps = p2End;
                 idxS = idxS2end;

@@ -622,6 +622,13 @@ namespace Galdara.S57Objects
                 }
             }
 
+            if (!blnOverlap)
+            {
+                //Case 3: the envelopes cross with no corner inside the other
+                IRing env1 = m_cellEnvelope.RingCollection[0], env2 = otherCell.CellEnvelope.RingCollection[0];
+                blnOverlap = env1.MinX() < env2.MaxX() && env2.MinX() < env1.MaxX() && env1.MinY() < env2.MaxY() && env2.MinY() < env1.MaxY();
+            }
+
             return blnOverlap;
         }
 

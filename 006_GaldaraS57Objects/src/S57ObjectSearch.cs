@@ -451,23 +451,31 @@ namespace Galdara.S57Objects
                     break;
                 case ">":
                     res = lstS57Ftr
-                             .FindAll(s57f => s57f.AttrDictionary[attl] == attv);
+                             .FindAll(s57f => Number(s57f.AttrDictionary[attl]) > Number(attv));
                     break;
                 case "<":
                     res = lstS57Ftr
-                             .FindAll(s57f => s57f.AttrDictionary[attl] != attv);
+                             .FindAll(s57f => Number(s57f.AttrDictionary[attl]) < Number(attv));
                     break;
                 case ">=":
                     res = lstS57Ftr
-                             .FindAll(s57f => s57f.AttrDictionary[attl] == attv);
+                             .FindAll(s57f => Number(s57f.AttrDictionary[attl]) >= Number(attv));
                     break;
                 case "<=":
                     res = lstS57Ftr
-                             .FindAll(s57f => s57f.AttrDictionary[attl] != attv);
+                             .FindAll(s57f => Number(s57f.AttrDictionary[attl]) <= Number(attv));
                     break;
             }
 
             return res;
+        }
+
+        /// <summary>
+        /// An attribute value as a number, for the ordering criteria.
+        /// </summary>
+        private static double Number(string value)
+        {
+            return double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static void FindDataCov(List<S57Feature> lstS57Features,
@@ -577,10 +585,10 @@ namespace Galdara.S57Objects
         public List<string> RecommendedScamin(uint objl, uint cscl,
                 List<string> lstRecmdCscls, List<string> lstRecmdScamins)
         {
-            //lstRecmdCscls contains strings such as
-            //['2','3','4','5']
-            //List<string> lstRecmdScamins contains strings such as
-            //['4000000','3000000','1500000','600000']
+            //lstRecmdCscls contains compilation scales such as
+            //['3500000','1500000','700000','350000']
+            //List<string> lstRecmdScamins contains the SCAMIN values one below them, such as
+            //['3499999','1499999','699999','349999']
             List<string> lstsc = new List<string>();
             // The class must be present in the step table, or the indexer throws.
             List<string> lstrto = m_dctScamin[objl];//Scamin Steps
@@ -604,7 +612,7 @@ namespace Galdara.S57Objects
                     // Each step moves the index back by its value from the recommended scale next
                     // to the baseline.
                     int rtoindex = indexrecmd - Convert.ToInt32(rto);
-                    if (lstRecmdScamins.Count > rtoindex)
+                    if (rtoindex >= 0 && lstRecmdScamins.Count > rtoindex)
                         lstsc.Add(lstRecmdScamins[rtoindex]);
                 }
             }
@@ -913,7 +921,7 @@ namespace Galdara.S57Objects
         {
             List<IPoint> lstPoints = new List<IPoint>(lstS57CN.Count);
             IPoint p = null;
-            foreach (S57ConnectedNode s57CN in lstS57CN)
+            foreach (S57Node s57CN in lstS57CN)
             {
                 p = new Point(s57CN.NodeCoord.x, s57CN.NodeCoord.y);
                 lstPoints.Add(p);
@@ -1833,12 +1841,15 @@ namespace Galdara.S57Objects
             ILine newline = default;
             while (j < i)
             {
-                if (lstIdx.Contains(j))
+                if (lstIdx.Contains(j) && j + 1 < i && Line.IdenticalSlope(lstEdgeSegm[j], lstEdgeSegm[j + 1]))
                 {
-                    int idxS1 = lstIdx[j];
-                    int idxS2 = lstIdx[j + 1];
-                    Line.MergedLine(lstEdgeSegm[idxS1], lstEdgeSegm[idxS2], out newline);
-                    j = idxS2 + 1;
+                    // j starts a run of collinear segments; the run becomes one line.
+                    int k = j + 1;
+                    while (k + 1 < i && Line.IdenticalSlope(lstEdgeSegm[k], lstEdgeSegm[k + 1]))
+                        k++;
+                    Line.MergedLine(lstEdgeSegm[j], lstEdgeSegm[k], out newline);
+                    lstSegm.Add(newline);
+                    j = k + 1;
                 }
                 else
                 {
@@ -1969,6 +1980,9 @@ namespace Galdara.S57Objects
                 //Build a list of points from the segments
                 //that comprise the connected Edges.
                 List<IPoint> lstPntsCp = SegmentsToPoints(lstedgesegm);
+                // A group whose segments were all removed gives no line.
+                if (lstPntsCp.Count == 0)
+                    continue;
 
                 //Endpoints for the collocation of long and short segments
                 //comprising connected edges 
