@@ -124,10 +124,9 @@ namespace Galdara.S57AdjChecks
                         List<int> lstMatchCount = new List<int>();
                         for (int i = 0; i < lstAttv2.Count; i++)
                         {
-                            // Intersect works on distinct values, so two attributes that both read
-                            // "Missing" count once. For example {"1","Missing","Missing"} against
-                            // {"1","Missing","2"} gives 2, not 3.
-                            var result = attv1.Intersect(lstAttv2[i]);
+                            // Slots are compared position by position: {"1","Missing","Missing"}
+                            // against {"1","Missing","2"} gives 2.
+                            var result = attv1.Where((v, k) => v == lstAttv2[i][k]);
 
                             lstMatchCount.Add(result.Count());
                         }
@@ -145,7 +144,7 @@ namespace Galdara.S57AdjChecks
                             // paired by index.
                             for (int i = lstAttv2.Count-1; i > -1 ; i--)
                             {
-                                var result = attv1.Intersect(lstAttv2[i]);
+                                var result = attv1.Where((v, k) => v == lstAttv2[i][k]);
 
                                 if (result.Count() != max)
                                 {

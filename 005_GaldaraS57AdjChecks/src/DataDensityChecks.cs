@@ -172,9 +172,8 @@ namespace Galdara.S57AdjChecks
                         // Takes the band's soundings, divides by the summed depth area, and scales
                         // by the constant (equal to 1/3600). For example, 7200 soundings over an
                         // area of 2 gives 7200/3600/2 = 1. If no depth area centroid falls inside
-                        // the coverage, the area is 0, which gives Infinity or NaN, and
-                        // Convert.ToInt32 then throws.
-                        value1 = 0.2777777777777777777777777777778e-3 * lstLedgePointScamin.Count / areaDepArOfPolyCov1;
+                        // the coverage, the area is 0 and so is the density.
+                        value1 = areaDepArOfPolyCov1 > 0 ? 0.2777777777777777777777777777778e-3 * lstLedgePointScamin.Count / areaDepArOfPolyCov1 : 0;
                         num_sound1 = System.Convert.ToInt32(Math.Round(value1, MidpointRounding.AwayFromZero));
                         // Add throws on a duplicate key, but SortSoundByScamin produces each
                         // SCAMIN key only once.
@@ -256,7 +255,7 @@ namespace Galdara.S57AdjChecks
                     foreach (int scamin in dctLedgePoints2.Keys)
                     {
                         lstLedgePointScamin2 = dctLedgePoints2[scamin];
-                        value1 = 0.2777777777777777777777777777778e-3 * lstLedgePointScamin2.Count / areaDepArOfPolyCov2;
+                        value1 = areaDepArOfPolyCov2 > 0 ? 0.2777777777777777777777777777778e-3 * lstLedgePointScamin2.Count / areaDepArOfPolyCov2 : 0;
                         num_sound2 = System.Convert.ToInt32(Math.Round(value1, MidpointRounding.AwayFromZero));
                         results1.DctSoundNum2.Add(scamin, num_sound2);
                         if (scamin == 0)

@@ -213,6 +213,10 @@ namespace Galdara.S57AdjChecks
                                     xmlTextWriter.WriteElementString("Attributes", card.AttrReport2);
                                     xmlTextWriter.WriteElementString("Scamin", card.ScaminReport2);
                                 }
+                                else if (card.ScaminReport2.Length > 0)
+                                {
+                                    xmlTextWriter.WriteElementString("Scamin", card.ScaminReport2);
+                                }
                                 xmlTextWriter.WriteEndElement();
                             }
                             xmlTextWriter.WriteEndElement();

@@ -370,13 +370,12 @@ namespace Galdara.S57AdjChecks
 
             string nonEncoded1 = "";
             string nonEncoded2 = "";
-            foreach (uint classCode in lstScamin1Class.Keys)
+            foreach (uint classCode in lstScamin1Class.Keys.Union(lstScamin2Class.Keys))
             {
                 // find acronym
                 string classAcronym = m_s57Search.GetClassAcronym(classCode);
                 if (classAcronym.Length > 0)
                 {
-                    // This always holds, because classCode comes from lstScamin1Class.Keys.
                     if (lstScamin1Class.ContainsKey(classCode))
                     {
 

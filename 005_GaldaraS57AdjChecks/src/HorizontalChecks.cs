@@ -879,10 +879,9 @@ namespace Galdara.S57AdjChecks
                     }
                 }
 
-                // A record is made for an area without a full match, or with an attribute
-                // difference. A full match that differs only in SCAMIN or usage does not produce a
-                // record.
-                if (!hasMatch || (hasMatch && sbAttrRep1.Length > 0))
+                // A record is made for an area without a full match, or with an attribute, SCAMIN
+                // or boundary usage difference.
+                if (!hasMatch || (hasMatch && (sbAttrRep1.Length > 0 || sbScaminRep1.Length > 0 || sbTruncBoundRep1.Length > 0)))
                 {
                     S57AdjCheckResults s57CheckTestRecord = new S57AdjCheckResults("DataAlignment", bo1.CellName, "");
                     s57CheckTestRecord.GraphOutput = true;
@@ -1181,7 +1180,7 @@ namespace Galdara.S57AdjChecks
                         adjCheckRecord.MainReport = "Inconsistent geometry";
                         if (lstBOMatch0.Count > 0)
                         {
-                            adjCheckRecord.ScaminReport2 = "Best match retrived and atributes tested";
+                            adjCheckRecord.ReportString2 = "Best match retrived and atributes tested";
                             adjCheckRecord.CellName2 = lstBOMatch0[0].CellName;
 
                             bo1.AttributeMatch(lstBOMatch0, s57Search, attrCodes,
@@ -1483,11 +1482,10 @@ namespace Galdara.S57AdjChecks
 
             foreach(S57Edge s57e in lstS57Edges)
             {
-                // An edge that starts and ends at the same node ends the scan of this feature's
-                // remaining edges.
+                // An edge that starts and ends at the same node is skipped.
                 if (s57e.BeginningNodeRCID == s57e.EndNodeRCID)
                 {
-                    break;
+                    continue;
                 }
 
                 var s57CFEGN = from s57n in lstS57CN where s57n.RCID == s57e.BeginningNodeRCID
@@ -1809,7 +1807,8 @@ namespace Galdara.S57AdjChecks
                                  select s57n;
             pntNodeErrs120 = pntNodeErrs120.Distinct();
 
-            IEnumerable<S57ConnectedNode> inodesReps = pntNodeErrs120.Intersect(lstS57CNodeErr1);
+            // connected nodes not yet among the exported edge nodes
+            IEnumerable<S57ConnectedNode> inodesReps = pntNodeErrs120.Except(lstS57CNodeErr1).ToList();
             if (inodesReps.Count() > 0)
                 lstS57CNodeErr1.AddRange(inodesReps);
 

@@ -516,7 +516,7 @@ namespace Galdara.S57AdjChecks
                             // keys of dctS57FeaturesL2.
                             S57Feature s57f2 = dctS57FeaturesL2.Keys.First(p => p.RCID == rcid);
 
-                            BorderObject aux = new BorderObject(distinctSegmentsClosests[0], s57f2.OBJL, s57f2);
+                            BorderObject aux = new BorderObject(rcid, s57f2.OBJL, s57f2);
                             checkedLstBorderObjects.Add(aux);
                         }                            
                         
@@ -565,7 +565,7 @@ namespace Galdara.S57AdjChecks
                         {
                             S57Feature s57f2 = dctS57FeaturesL2.Keys.First(p => p.RCID == rcid);
 
-                            BorderObject aux = new BorderObject(distinctSegmentsClosests[0], s57f2.OBJL, s57f2);
+                            BorderObject aux = new BorderObject(rcid, s57f2.OBJL, s57f2);
                             checkedLstBorderObjects.Add(aux);
                         }
 
