@@ -126,7 +126,7 @@ namespace Galdara.S57Writer
                 writer.AddRecord(dataSetGenRec);
                 // Record ids 1 and 2 are taken by the catalogue self-entry and the dataset entry,
                 // so the extra files are numbered from 3 onward in the order they are listed.
-                int recnum = 2;
+                int recnum = 3;
                 // make CATD record for each file in the directory
                 foreach (String file in System.IO.Directory.GetFiles(newCellDirectory, "*.txt"))
                 {
@@ -141,9 +141,7 @@ namespace Galdara.S57Writer
                 {
                     crc = CRC(file);
                     GeneralRecord fileGenRec = new GeneralRecord();
-                    // For pictures the full path is stored in FILE, while for text files only the
-                    // file name is stored.
-                    Build_CATD_File_record(fileGenRec, crc, file, "TIF", recnum++);
+                    Build_CATD_File_record(fileGenRec, crc, Path.GetFileName(file), "TIF", recnum++);
                     writer.AddRecord(fileGenRec);
                 }
             }
@@ -971,21 +969,21 @@ namespace Galdara.S57Writer
 			if (s57Node.HasZ)
 			{
 				genField1.Label = "SG3D";
-				// Coordinates are scaled by m_comf and cast to Int32, which truncates toward zero;
-				// for example, y = 51.123456789 with comf 10000000 gives 511234567. Products above
+				// Coordinates are scaled by m_comf and rounded to Int32; for example,
+				// y = 51.123456789 with comf 10000000 gives 511234568. Products above
 				// about 2.1e9 overflow the cast. m_comf defaults to 1.0 when the parameterless
 				// constructor is used.
-				AddSubfieldBI32(genField1, "YCOO", (Int32)(TheCoord.y * m_comf));
-				AddSubfieldBI32(genField1, "XCOO", (Int32)(TheCoord.x * m_comf));
+				AddSubfieldBI32(genField1, "YCOO", (Int32)Math.Round(TheCoord.y * m_comf));
+				AddSubfieldBI32(genField1, "XCOO", (Int32)Math.Round(TheCoord.x * m_comf));
 				// Depths use m_somf (sounding factor) instead of m_comf; with somf 10, z = 12.37
-				// becomes 123.
-				AddSubfieldBI32(genField1, "VE3D", (Int32)(TheCoord.z * m_somf));
+				// becomes 124.
+				AddSubfieldBI32(genField1, "VE3D", (Int32)Math.Round(TheCoord.z * m_somf));
 			}
 			else
 			{
 				genField1.Label = "SG2D";
-				AddSubfieldBI32(genField1, "YCOO", (Int32)(TheCoord.y * m_comf));
-				AddSubfieldBI32(genField1, "XCOO", (Int32)(TheCoord.x * m_comf));
+				AddSubfieldBI32(genField1, "YCOO", (Int32)Math.Round(TheCoord.y * m_comf));
+				AddSubfieldBI32(genField1, "XCOO", (Int32)Math.Round(TheCoord.x * m_comf));
 			}
 			genRec.FieldList.Add(genField1);
 		}
@@ -1015,9 +1013,9 @@ namespace Galdara.S57Writer
 			{
 				GeneralField genField1 = new GeneralField();
 				genField1.Label = "SG3D";
-				AddSubfieldBI32(genField1, "YCOO", (Int32)(TheCoord.y * m_comf));
-				AddSubfieldBI32(genField1, "XCOO", (Int32)(TheCoord.x * m_comf));
-				AddSubfieldBI32(genField1, "VE3D", (Int32)(TheCoord.z * m_somf));
+				AddSubfieldBI32(genField1, "YCOO", (Int32)Math.Round(TheCoord.y * m_comf));
+				AddSubfieldBI32(genField1, "XCOO", (Int32)Math.Round(TheCoord.x * m_comf));
+				AddSubfieldBI32(genField1, "VE3D", (Int32)Math.Round(TheCoord.z * m_somf));
 				genRec.FieldList.Add(genField1);
 			}
 		}
@@ -1077,8 +1075,8 @@ namespace Galdara.S57Writer
 
 				GeneralField genSGField = new GeneralField();
 				genSGField.Label = "SG2D";
-				AddSubfieldBI32(genSGField, "YCOO", (Int32)(TheCoord.y * m_comf));
-				AddSubfieldBI32(genSGField, "XCOO", (Int32)(TheCoord.x * m_comf));
+				AddSubfieldBI32(genSGField, "YCOO", (Int32)Math.Round(TheCoord.y * m_comf));
+				AddSubfieldBI32(genSGField, "XCOO", (Int32)Math.Round(TheCoord.x * m_comf));
 				genRec.FieldList.Add(genSGField);
 			}
 		}
@@ -1264,10 +1262,8 @@ namespace Galdara.S57Writer
             while (keyEnumerator.MoveNext())
             {
                 attrVal = (uint)keyEnumerator.Current;
-                // Codes from 300 to 400 are held back for the NATF pass, but 400 itself passes
-                // neither test (it is not below 400 in the second loop), so an attribute with code
-                // 400 is written by neither loop.
-                if (attrVal < 300 || attrVal > 400)
+                // Codes from 300 to 399 are held back for the NATF pass.
+                if (attrVal < 300 || attrVal >= 400)
                 {
                     genATTFField = new GeneralField();
                     genATTFField.Label = "ATTF";
