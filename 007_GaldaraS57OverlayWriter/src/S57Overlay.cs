@@ -180,8 +180,9 @@ namespace Galdara.S57OverlayWriter
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing general recors");
                 // Only this step shows the error text to the user. Every other step only logs its
-                // failure and returns.
+                // failure, closes the file and returns.
                 MessageBox.Show(error);
+                enWriter.CloseFileStream();
                 return;
             }
 
@@ -194,6 +195,7 @@ namespace Galdara.S57OverlayWriter
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing INodes failed");
+                enWriter.CloseFileStream();
                 return;
             }
 
@@ -204,6 +206,7 @@ namespace Galdara.S57OverlayWriter
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing 3D nodes failed");
+                enWriter.CloseFileStream();
                 return;
             }
 
@@ -214,6 +217,7 @@ namespace Galdara.S57OverlayWriter
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing CNodes failed");
+                enWriter.CloseFileStream();
                 return;
             }
 
@@ -224,6 +228,7 @@ namespace Galdara.S57OverlayWriter
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing edges failed");
+                enWriter.CloseFileStream();
                 return;
             }
 
@@ -241,6 +246,7 @@ namespace Galdara.S57OverlayWriter
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing 0D features failed");
+                enWriter.CloseFileStream();
                 return;
             }
 
@@ -257,11 +263,16 @@ namespace Galdara.S57OverlayWriter
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
             {
                 LogHandler.WriteLogLine(m_logPath, "ERROR:", "Writing 1D and 2D features failed");
+                enWriter.CloseFileStream();
                 return;
             }
 
             // Close file
             error = enWriter.CloseFileStream();
+            if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
+            {
+                LogHandler.WriteLogLine(m_logPath, "ERROR:", "Closing file failed");
+            }
            
         }
     }
