@@ -430,12 +430,13 @@ namespace Galdara.ENCAnalyzeTool
         }
 
         /// <summary>
-        /// Closing is refused while a run is active, but settings are still saved. The tolerances
+        /// Closing is refused while a run is active, also after Cancel until the worker has
+        /// stopped, but settings are still saved. The tolerances
         /// are stored as whole numbers, so 12.7 is saved as 13.
         /// </summary>
         private void frmTool_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (m_procRun == true)
+            if (m_procRun == true || bgwTests.IsBusy)
             {
                 e.Cancel = true;
 
@@ -762,7 +763,7 @@ namespace Galdara.ENCAnalyzeTool
             S57Reader.S57Reader reader = null;
             string dirName = Path.GetDirectoryName(cellPath);
             string catPath = dirName + @"\CATALOG.031";
-            if (File.Exists(catPath))
+            if (!File.Exists(catPath))
             {
                 reader = new S57Reader.S57Reader(cellPath);
             }
@@ -1479,7 +1480,7 @@ namespace Galdara.ENCAnalyzeTool
                     CancelToXMLDoc(s57Cell1.CellName, s57Cell2.CellName, outDirPath, lstGenCheckRes);
 
                     // Skips the stage counts this pair will not report.
-                    cnt += 6;
+                    cnt += 5;
 
                     bgw.ReportProgress((int)(cnt++ / totStages * 100), s57Cell1.CellName + " - " + s57Cell2.CellName);
                     continue;
@@ -1500,8 +1501,14 @@ namespace Galdara.ENCAnalyzeTool
                 {
                     S57Cell s57Cell = cellPair[j];
                     reader = new S57Reader.S57Reader(s57Cell.CellPath);
-                    reader.Import(s57Cell);
-                    reader.Close();
+                    try
+                    {
+                        reader.Import(s57Cell);
+                    }
+                    finally
+                    {
+                        reader.Close();
+                    }
                 }
 
                 //Check if the cells are within the project area
@@ -1696,8 +1703,14 @@ namespace Galdara.ENCAnalyzeTool
                     S57Cell s57Cell = cellPair[i];
                     reader = new S57Reader.S57Reader(s57Cell.CellPath);
 
-                    reader.Import(s57Cell);
-                    reader.Close();
+                    try
+                    {
+                        reader.Import(s57Cell);
+                    }
+                    finally
+                    {
+                        reader.Close();
+                    }
                 }
 
                 //Check if the cells are within the project area
@@ -1734,7 +1747,7 @@ namespace Galdara.ENCAnalyzeTool
 
                     CancelToXMLDoc(s57Cell1.CellName, s57Cell2.CellName, outDirPath, lstGenCheckRes);
 
-                    cnt += 3;
+                    cnt += 2;
                     bgw.ReportProgress((int)(cnt++ / totStages * 100), s57Cell1.CellName + " - " + s57Cell2.CellName);
 
                     continue;
@@ -1749,7 +1762,7 @@ namespace Galdara.ENCAnalyzeTool
 
                     CancelToXMLDoc(s57Cell1.CellName, s57Cell2.CellName, outDirPath, lstGenCheckRes);
 
-                    cnt += 3;
+                    cnt += 2;
                     bgw.ReportProgress((int)(cnt++ / totStages * 100), s57Cell1.CellName + " - " + s57Cell2.CellName);
                 }
                 else
