@@ -46,10 +46,11 @@ namespace Galdara.DotNetRoutines
 		}
 		public static string GetCharFromASCII(int asciiValue)
 		{
-			if(asciiValue<=255)
+			if(asciiValue>=0 && asciiValue<=255)
 			{
 				byte[] asciiChar = {(byte)asciiValue};
-				System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
+				// Latin-1 maps every byte to the character of the same code, 128 to 255 included.
+				System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("iso-8859-1");
 				return encoding.GetString(asciiChar);
 			}
 			return "ASCII value is not valid";
