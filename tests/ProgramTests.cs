@@ -43,6 +43,23 @@ namespace Galdara.Tests
                 "SE4VER01|4|45000|WGS 84|10000000|10|Linen",
                 "SE4HOR01|4|45000|WGS 84|10000000|10|LightGoldenrodYellow",
             }, Rows(form));
+            Assert.False(((Galdara.S57Objects.S57Cell)Cells(form).Items[0].Tag).MetaObjects.ContainsField("CATD"));
+
+            // a cell whose folder holds a catalogue gets its catalogue entry
+            string dir = Galdara.Tests.Cells.NewDir();
+            string cell = System.IO.Path.Combine(dir, "SE4HOR01.000");
+            System.IO.File.Copy(Galdara.Tests.Cells.Get("aligned", "SE4HOR01"), cell);
+            Galdara.S57Objects.S57MetaCollection meta = Galdara.Tests.Cells.Read(cell).MetaObjects;
+            meta.Add("CATD", new Galdara.S57Objects.S57MetaCATD { WLON = 11.0, ELON = 11.6, SLAT = 57.5, NLAT = 57.8 });
+            S57Writer.S57Writer writer = new S57Writer.S57Writer(1e7, 10) { S57MetaCollection = meta };
+            writer.Create8211Writer(cell);
+            writer.WriteGeneralRecords(meta, 2, 0, 0, 0, 0, 0);
+            writer.CloseFileStream();
+            writer.CreateCatalogue(System.IO.Path.Combine(dir, "CATALOG.031"));
+            writer.CloseFileStream();
+            Assert.Empty(Ui.Add(form, cell));
+            Galdara.S57Objects.S57MetaCATD catd = (Galdara.S57Objects.S57MetaCATD)((Galdara.S57Objects.S57Cell)Cells(form).Items[3].Tag).MetaObjects.GetByName("CATD");
+            Assert.Equal(57.8, catd.NLAT, 6);
             form.Close();
         }
 

@@ -134,10 +134,14 @@ namespace Galdara.Tests
         public void Run_RefusesPairsWithAReport()
         {
             string outDir = Cells.NewDir();
-            Run(outDir, false, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
+            List<string> hor = new List<string>(), ver = new List<string>();
+            Run(outDir, false, hor, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
                 Cells.Get("aligned", "SE3VER01"), Cells.Get("aligned", "SE4VER01"));
-            Run(outDir, true, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
+            Run(outDir, true, ver, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
                 Cells.Get("aligned", "SE4HOR01"), Cells.Get("aligned", "SE4HOR02"));
+            // a refused pair skips the stages it does not run, so the last pair ends at 100
+            Assert.Equal(new[] { "8 FR4OUT01 - FR4OUT02", "50 FR4OUT01 - FR4OUT02", "100 SE3VER01 - SE4VER01", "Ready" }, hor);
+            Assert.Equal(new[] { "10 FR4OUT01 - FR4OUT02", "50 FR4OUT01 - FR4OUT02", "60 SE4HOR01 - SE4HOR02", "70 SE4HOR01 - SE4HOR02", "100 SE4HOR01 - SE4HOR02", "Ready" }, ver);
 
             string Refusal(string c1, string c2, string mode) => (string)Report(outDir, c1, c2, mode).Root.Element("ENCAnalysis").Element("Message").Attribute("Message");
             Assert.Contains("outside the INTERREG Area", Refusal("FR4OUT01", "FR4OUT02", "HOR"));
@@ -182,9 +186,14 @@ namespace Galdara.Tests
             {
                 progress.Add(e.ProgressPercentage);
                 if (progress.Count == 1)
+                {
                     Ui.Click(form, "btnCancel");
+                    form.Close();
+                }
             };
             Assert.Equal(new[] { "The task has been cancelled" }, Ui.Run(form));
+            // closing was refused while the worker still ran
+            Assert.False(form.IsDisposed);
             Assert.Equal("Cancelled", ((StatusStrip)form.Controls.Find("ssAnalysis", true)[0]).Items["tsslProc"].Text);
             Assert.False(Directory.Exists(Path.Combine(outDir, "SE4ABT01_SE4ABT02_HOR")));
             form.Close();

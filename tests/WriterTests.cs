@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Galdara.ISO8211;
 using Galdara.S57Objects;
 using Galdara.S57OverlayWriter;
 using Xunit;
@@ -12,6 +14,7 @@ namespace Galdara.Tests
         public void Overlay_WritesACellThatReadsBackTheSame()
         {
             S57Cell source = Cells.Read(Cells.Get("aligned", "SE4HOR01"));
+            source.S57Features.Single(f => f.RCID == 1).AttrDictionary[400] = "2";
             string outPath = Path.Combine(Cells.NewDir(), "SE4HOR01.000");
             S57Overlay overlay = new S57Overlay(outPath, "");
             overlay.MetaObjects = source.MetaObjects;
@@ -30,6 +33,7 @@ namespace Galdara.Tests
                 copy.S57Features.Select(f => f.RCID + ":" + f.OBJL + ":" + string.Join(",", f.AttrDictionary ?? new System.Collections.Generic.Dictionary<uint, string>())).OrderBy(s => s));
             Assert.Equal(source.S57Features.Single(f => f.RCID == 1).EdgeRCIDs, copy.S57Features.Single(f => f.RCID == 1).EdgeRCIDs);
             Assert.Equal(source.S57IsolatedNodes3D.Select(n => n.NodeCoord.z), copy.S57IsolatedNodes3D.Select(n => n.NodeCoord.z));
+            Assert.Equal(11.45, copy.S57IsolatedNodes3D[0].NodeCoord.x, 9);
             Assert.Equal(source.S57ConnectedNodes.Count, copy.S57ConnectedNodes.Count);
             S57Edge edge = source.S57Edges.Single(e => e.RCID == 1);
             S57Edge edgeCopy = copy.S57Edges.Single(e => e.RCID == 1);
@@ -53,8 +57,26 @@ namespace Galdara.Tests
             Assert.Equal("S57CNV_SUCCESS", writer.Create8211Writer(cell));
             Assert.Equal("S57CNV_SUCCESS", writer.WriteGeneralRecords(meta, 2, 0, 0, 0, 0, 0));
             Assert.Equal("S57CNV_SUCCESS", writer.CloseFileStream());
+            File.WriteAllText(Path.Combine(dir, "NOTE.txt"), "note");
+            File.WriteAllText(Path.Combine(dir, "VIEW.tif"), "view");
             Assert.Equal("S57CNV_SUCCESS", writer.CreateCatalogue(Path.Combine(dir, "CATALOG.031")));
             writer.CloseFileStream();
+
+            // one record a file, numbered on from the dataset entry, each naming its file only
+            List<string> entries = new List<string>();
+            using (BinaryReader br = new BinaryReader(File.OpenRead(Path.Combine(dir, "CATALOG.031"))))
+            {
+                ISO8211RecordIterator it = new ISO8211RecordIterator(new ISO8211Reader(br, new Dictionary<string, ISO8211Converter>()));
+                while (!it.ISO8211RecIterStructure.isDone)
+                {
+                    GeneralRecord record = new GeneralRecord();
+                    it.GetRecord(record);
+                    List<GeneralSubfield> entry = record.FieldList.Single(f => f.Label == "CATD").SubfieldList;
+                    entries.Add(entry[1].Value + " " + entry[2].Value);
+                    it.DRNext();
+                }
+            }
+            Assert.Equal(new[] { "1 CATALOG.031", "2 SE4HOR01.000", "3 NOTE.txt", "4 VIEW.tif" }, entries);
 
             reader = new S57Reader.S57Reader(cell);
             reader.ImportMetadata(out S57MetaCollection readBack);
