@@ -77,6 +77,25 @@ namespace Galdara.Tests
             Assert.True(encrypted);
         }
 
+        [Fact]
+        public void Reader_SharesTheFileAndReadsEmptyCatalogueBounds()
+        {
+            string path = Cells.Get("aligned", "SE4HOR01");
+            using (File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                S57Reader.S57Reader reader = new S57Reader.S57Reader(path);
+                reader.ImportMetadata(out S57MetaCollection meta);
+                reader.Close();
+                Assert.Equal("SE4HOR01.000", ((S57MetaDSID)meta.GetByName("DSID")).DSNM);
+            }
+
+            // a text file's entry has no bounds
+            S57MetaCATD catd = BuildMetaObjects.CreateCATDObject("CD0000000003NOTE.TXT\u001f\u001fV01X01\u001fTXT\u001f\u001f\u001f\u001fabc\u001f\u001f\u001e".ToCharArray());
+            Assert.Equal(3u, catd.RCID);
+            Assert.Equal(0.0, catd.SLAT);
+            Assert.Equal("TXT", catd.IMPL);
+        }
+
         [Theory]
         [InlineData("truncated")]
         [InlineData("zero record length")]

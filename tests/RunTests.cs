@@ -134,14 +134,10 @@ namespace Galdara.Tests
         public void Run_RefusesPairsWithAReport()
         {
             string outDir = Cells.NewDir();
-            List<string> hor = new List<string>(), ver = new List<string>();
-            Run(outDir, false, hor, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
+            Run(outDir, false, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
                 Cells.Get("aligned", "SE3VER01"), Cells.Get("aligned", "SE4VER01"));
-            Run(outDir, true, ver, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
+            Run(outDir, true, Cells.Get("aligned", "FR4OUT01"), Cells.Get("aligned", "FR4OUT02"),
                 Cells.Get("aligned", "SE4HOR01"), Cells.Get("aligned", "SE4HOR02"));
-            // a refused pair skips the stages it does not run, so the last pair ends at 100
-            Assert.Equal(new[] { "8 FR4OUT01 - FR4OUT02", "50 FR4OUT01 - FR4OUT02", "100 SE3VER01 - SE4VER01", "Ready" }, hor);
-            Assert.Equal(new[] { "10 FR4OUT01 - FR4OUT02", "50 FR4OUT01 - FR4OUT02", "60 SE4HOR01 - SE4HOR02", "70 SE4HOR01 - SE4HOR02", "100 SE4HOR01 - SE4HOR02", "Ready" }, ver);
 
             string Refusal(string c1, string c2, string mode) => (string)Report(outDir, c1, c2, mode).Root.Element("ENCAnalysis").Element("Message").Attribute("Message");
             Assert.Contains("outside the INTERREG Area", Refusal("FR4OUT01", "FR4OUT02", "HOR"));

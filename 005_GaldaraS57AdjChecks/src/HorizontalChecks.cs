@@ -994,7 +994,7 @@ namespace Galdara.S57AdjChecks
                         s57CheckTestRecord.FeatureRcid2 = lstBOMatch[0].FeatureRcid;
                         s57CheckTestRecord.CellName2 = lstBOMatch[0].CellName;
 
-                        s57CheckTestRecord.MainReport = sbMainRep.ToString();
+                        s57CheckTestRecord.MainReport = sbScaminRepM.ToString();
                         s57CheckTestRecord.ScaminReport1 = sbScaminRep1.ToString();
                         s57CheckTestRecord.ScaminReport2 = sbScaminRep2.ToString();
 
@@ -1007,7 +1007,7 @@ namespace Galdara.S57AdjChecks
                     }
                     else if (hasMatch && sbTruncBoundRep1.Length > 0)
                     {
-                        s57CheckTestRecord.MainReport += ", " + sbTruncBoundRep2.ToString();
+                        s57CheckTestRecord.MainReport = sbTruncBoundRep2.ToString();
                         s57CheckTestRecord.TruncBoundReport = sbTruncBoundRep1.ToString();
                     }
                     lstCheckResults.Add(s57CheckTestRecord);
