@@ -28,7 +28,8 @@ namespace Galdara.ISO8211
             System.Char[] chars = new System.Char[4];
             Array.Copy(data, 0, chars, 0, 4);
             Byte[] code;
-            code = System.Text.Encoding.Default.GetBytes(chars);
+            // Each char holds one byte.
+            code = Array.ConvertAll(chars, c => (byte)c);
             // The chars pass through the default code page and are then read in machine byte
             // order.
             Int32 value = BitConverter.ToInt32(code, 0);

@@ -28,9 +28,8 @@ namespace Galdara.ISO8211
             System.Char[] chars = new System.Char[2];
             Array.Copy(data, 0, chars, 0, 2);
             Byte[] code;
-            // The two chars go through the system default code page to get bytes, so the result
-            // depends on the machine's encoding.
-            code = System.Text.Encoding.Default.GetBytes(chars);
+            // Each char holds one byte.
+            code = Array.ConvertAll(chars, c => (byte)c);
             // BitConverter follows the machine's byte order, which on Windows is little endian, so
             // bytes 0x01 0x02 give 513.
             UInt16 nValue = BitConverter.ToUInt16(code, 0);

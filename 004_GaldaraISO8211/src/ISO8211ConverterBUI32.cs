@@ -29,9 +29,8 @@ namespace Galdara.ISO8211
             System.Char[] chars = new System.Char[4];
             Array.Copy(data, 0, chars, 0, 4);
             Byte[] code;
-            // The default code page turns the four chars into bytes, and a multibyte code page can
-            // give a different byte count.
-            code = System.Text.Encoding.Default.GetBytes(chars);
+            // Each char holds one byte.
+            code = Array.ConvertAll(chars, c => (byte)c);
             // Bytes are read in machine order, so 01 00 00 00 gives 1 on little endian.
             UInt32 value = BitConverter.ToUInt32(code, 0);
 
