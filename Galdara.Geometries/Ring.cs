@@ -59,8 +59,8 @@ namespace Galdara.Geometries
                 return;
             }
             //---closed polygon, so add the first point as last point
-            if (points[0].X != points[(int)points.Count - 1].X ||
-                points[0].Y != points[(int)points.Count - 1].Y)
+            if (points[0].X != points[points.Count - 1].X ||
+                points[0].Y != points[points.Count - 1].Y)
                 points.Add(points[0]);
 
             //---add to multipoint
@@ -227,7 +227,6 @@ namespace Galdara.Geometries
             double dblArea = 0;
             int iCur = 0;
             int iNbr = 0;
-            iCur = 0;
             for (; iCur < m_pntColl.Count-1; iCur++)
             {
                 iNbr = iCur + 1;

@@ -225,10 +225,8 @@ namespace Galdara.Geometries
             A1 = B1;
             A2 = B2;
             // This rewrites each line as A*x + B*y + C = 0 with B = -1, i.e. y = A*x + C.
-            const double x1 = -1.0;
-            B1 = x1;
-            const double x2 = -1.0;
-            B2 = x2;
+            B1 = -1.0;
+            B2 = -1.0;
             C1 = Y1 - A1 * X1;
             C2 = Y3 - A2 * X3;
 

@@ -529,7 +529,7 @@ namespace Galdara.Geometries
                 {
                         // Fraction along the edge where it meets y = P.y; for example P.y=2 on an
                         // edge from y=0 to y=4 gives 0.5.
-                        double vt = (double)(point.Y - (vertices[i].Y)) / (vertices[i + 1].Y - vertices[i].Y);
+                        double vt = (point.Y - (vertices[i].Y)) / (vertices[i + 1].Y - vertices[i].Y);
 
                         if (point.X < vertices[i].X + vt * (vertices[i + 1].X - vertices[i].X))
                             ++crossCount; // a valid crossing of y=P.y right of P.x
@@ -573,7 +573,7 @@ namespace Galdara.Geometries
                 if ((vertices[i].Y <= Y && vertices[i + 1].Y > Y)
                    || (vertices[i].Y > Y && vertices[i + 1].Y <= Y))
                 {
-                    double vt = (double)(Y - (vertices[i].Y)) / (vertices[i + 1].Y - vertices[i].Y);
+                    double vt = (Y - (vertices[i].Y)) / (vertices[i + 1].Y - vertices[i].Y);
 
                     if (X < vertices[i].X + vt * (vertices[i + 1].X - vertices[i].X))
                         ++crossCount; // a valid crossing of y=P.y right of P.x
@@ -826,8 +826,7 @@ namespace Galdara.Geometries
 	    public static bool PointInMultipoint(IPoint point, IMultipoint mp)
 	    {
 		    bool isInMultipoint = false;
-		    // The cast throws when mp does not also implement IPointCollection.
-		    List<IPoint> lstPoints = ((IPointCollection)mp).ToPointCollection();
+		    List<IPoint> lstPoints = mp.ToPointCollection();
 		    foreach (IPoint p in lstPoints)
 		    {
 			    if (p.X == point.X && p.Y == point.Y)
@@ -847,7 +846,7 @@ namespace Galdara.Geometries
             bool isInMultipoint = false;
             count = 0;
 
-            List<IPoint> lstPoints = ((IPointCollection)mp).ToPointCollection();
+            List<IPoint> lstPoints = mp.ToPointCollection();
 
             foreach (IPoint p in lstPoints)
             {
@@ -865,9 +864,7 @@ namespace Galdara.Geometries
             bool isInMultipoint = false;
             count = 0;
 
-            List<IPoint> lstPoints = pcoll;
-
-            foreach (IPoint p in lstPoints)
+            foreach (IPoint p in pcoll)
             {
                 if (p.X == point.X && p.Y == point.Y)
                 {
@@ -884,7 +881,7 @@ namespace Galdara.Geometries
         public static bool PointInMultipoint(IPoint point, IMultipoint mp, double tolerance)
         {
             bool isInMultipoint = false;
-            List<IPoint> lstPoints = ((IPointCollection)mp).ToPointCollection();
+            List<IPoint> lstPoints = mp.ToPointCollection();
 
             double dist = 0;
             foreach (IPoint p in lstPoints)
@@ -901,7 +898,7 @@ namespace Galdara.Geometries
 
         public static void ClosestFromMultipoint(IPoint p1, IMultipoint mp, out IPoint p)
         {
-            List<IPoint> pcol = ((IPointCollection)mp).ToPointCollection();
+            List<IPoint> pcol = mp.ToPointCollection();
                       
             List<double> lstDist = new List<double>(pcol.Count);
 

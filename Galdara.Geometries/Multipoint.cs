@@ -224,7 +224,7 @@ namespace Galdara.Geometries
         /// </summary>
         public static List<IPoint> convexHull(List<IPoint> lstPoints, bool onEdge)
         {
-            // There must be at least 3 lstPointss
+            // There must be at least 3 points
             int n = lstPoints.Count;
             // Find the left-most point in the polygon
 
@@ -237,7 +237,7 @@ namespace Galdara.Geometries
 
             int start = leftmost;
 
-            // This bool[] array indicates whether the specified lstPoints
+            // This bool[] array indicates whether the specified point
             // is already inside the hull
             bool[] markForInclusion = new bool[n];
             List<IPoint> hull = new List<IPoint>();
@@ -250,9 +250,9 @@ namespace Galdara.Geometries
                 if (onEdge == true)
                     bestDistance = double.MaxValue;
 
-                // Let's check whether this lstPoints inclusion hasn't been determined yet
-                // and whether it may possibly be a hull originHull lstPoints.
-                // If, as a result of this check, only one candidate remains, it must be a hull lstPoints.
+                // Let's check whether this point's inclusion hasn't been determined yet
+                // and whether it may possibly be a hull point.
+                // If, as a result of this check, only one candidate remains, it must be a hull point.
 
                 for (int testHull = 0; testHull < n; testHull++)
                 {
@@ -263,7 +263,7 @@ namespace Galdara.Geometries
 
                         // Negative when the test point lies right of the line from the current point
                         // to the current candidate.
-                        double evenOdd = (lstPoints[candidate].X - lstPoints[leftmost].X) * (lstPoints[testHull].Y - lstPoints[leftmost].Y) -
+                        double cross = (lstPoints[candidate].X - lstPoints[leftmost].X) * (lstPoints[testHull].Y - lstPoints[leftmost].Y) -
                             (lstPoints[candidate].Y - lstPoints[leftmost].Y) * (lstPoints[testHull].X - lstPoints[leftmost].X);
                         //---distance for min outline
                         double distance = (lstPoints[testHull].X - lstPoints[leftmost].X) * (lstPoints[testHull].X - lstPoints[leftmost].X) +
@@ -271,14 +271,14 @@ namespace Galdara.Geometries
 
                         // With onEdge, collinear ties keep the nearest point; otherwise they keep
                         // the farthest.
-                        if (evenOdd < 0)
+                        if (cross < 0)
                         {
                             // We have a better candidate
                             candidate = testHull;
                             bestDistance = distance;
                             
                         }
-                        else if (evenOdd == 0) // collinear
+                        else if (cross == 0) // collinear
                         {
                             if (onEdge == true)
                             {

@@ -53,7 +53,7 @@ namespace Galdara.Geometries
             for (int i = 0; i < m_lstRings.Count; i++)
             {
                 IRing r = m_lstRings[i];
-                double ar = ((IArea)r).Area();
+                double ar = r.Area();
                 ar = Math.Abs(ar);
 
                 // Any ring seen while the running total is still zero becomes the base. A
