@@ -329,7 +329,7 @@ namespace Galdara.ISO8211
 			for (int i=0; i < m_isoFieldList.Count;i++) 
 			{
 				ISO8211Field isoField = (ISO8211Field)m_isoFieldList[i];
-				((ISO8211Field)m_isoFieldList[i]).WriteToStream(binWriter);
+				isoField.WriteToStream(binWriter);
 			}
 		}
 	}
@@ -640,7 +640,7 @@ namespace Galdara.ISO8211
 					else
 					{
 						iso8211SubFieldFormat.SubFieldType = iso8211SubfieldType.variableLength;
-						iso8211SubFieldFormat.Delimiter = (char)ISO8211Utilities.iso8211UnitTerminator;
+						iso8211SubFieldFormat.Delimiter = ISO8211Utilities.iso8211UnitTerminator;
 					}
 				
 					iso8211SubFieldFormat.Converter = new ISO8211ConverterA();
@@ -659,7 +659,7 @@ namespace Galdara.ISO8211
 					else
 					{
 						iso8211SubFieldFormat.SubFieldType = iso8211SubfieldType.variableLength;
-						iso8211SubFieldFormat.Delimiter = (char)ISO8211Utilities.iso8211UnitTerminator;
+						iso8211SubFieldFormat.Delimiter = ISO8211Utilities.iso8211UnitTerminator;
 					}			
 
 					iso8211SubFieldFormat.Converter = new ISO8211ConverterR();
@@ -679,7 +679,7 @@ namespace Galdara.ISO8211
 					else
 					{
 						iso8211SubFieldFormat.SubFieldType = iso8211SubfieldType.variableLength;
-						iso8211SubFieldFormat.Delimiter = (char)ISO8211Utilities.iso8211UnitTerminator;
+						iso8211SubFieldFormat.Delimiter = ISO8211Utilities.iso8211UnitTerminator;
 					}			
 			
 					iso8211SubFieldFormat.Converter = new ISO8211ConverterI();
@@ -697,7 +697,7 @@ namespace Galdara.ISO8211
 					else
 					{
 						iso8211SubFieldFormat.SubFieldType = iso8211SubfieldType.variableLength;
-						iso8211SubFieldFormat.Delimiter = (char)ISO8211Utilities.iso8211UnitTerminator;
+						iso8211SubFieldFormat.Delimiter = ISO8211Utilities.iso8211UnitTerminator;
 					}			
 					
 					iso8211SubFieldFormat.Converter = new ISO8211ConverterB();
@@ -1148,20 +1148,19 @@ namespace Galdara.ISO8211
 		public bool WriteData(char[] chars) 
 		{
 			byte[] byteData = System.Text.Encoding.Default.GetBytes(chars);
-            m_memoryStream.Write(Encoding.Default.GetBytes(chars), 0, byteData.Length);
+            m_memoryStream.Write(byteData, 0, byteData.Length);
 			return true;
 		}
 		public bool WriteData(char[] chars, int length) 
 		{
 			byte[] byteData = Encoding.Default.GetBytes(chars);
-			m_memoryStream.Write(Encoding.Default.GetBytes(chars), 0, length);
+			m_memoryStream.Write(byteData, 0, length);
 			return true;
 		}
 		public bool WriteData(String data, int length) 
 		{
-			char[] chars = data.ToCharArray();
 			byte[] byteData = Encoding.Default.GetBytes(data);
-			m_memoryStream.Write(Encoding.Default.GetBytes(chars), 0, length);
+			m_memoryStream.Write(byteData, 0, length);
 			return true;
 		}
 

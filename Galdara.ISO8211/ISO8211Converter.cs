@@ -33,7 +33,7 @@ namespace Galdara.ISO8211
         {
             // IndexOf gives the subfield length up to the delimiter, or -1 if there is none;
             // subclasses treat a value of 0 or less as an empty subfield.
-            int bitLen = Array.IndexOf(data, (char)delimiter);
+            int bitLen = Array.IndexOf(data, delimiter);
 
             return MakeFixedSubfield(bitLen, data, genSubfield);
         }

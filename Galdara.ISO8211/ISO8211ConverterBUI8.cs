@@ -28,7 +28,7 @@ namespace Galdara.ISO8211
 
             // Only the first char is used, cast to its code, so a char above 255 gives a value
             // above a byte's range.
-            UInt32 value =  (uint) data[0];
+            UInt32 value = data[0];
             genSubfield.SetBUI8(ref value);
 
             return multiplicators;
@@ -44,7 +44,7 @@ namespace Galdara.ISO8211
                 return 0;
             }
 
-            uint value = (uint)data[0];
+            uint value = data[0];
             genSubfield.SetBUI8(ref value);
 
             return multiplicators;
@@ -58,9 +58,6 @@ namespace Galdara.ISO8211
             {
                 return 0;
             }
-
-            System.Char[] chars = new System.Char[1];
-            chars[0] = (char)subValue;
 
             Byte[] code = new byte[1];
             code[0] = subValue; 

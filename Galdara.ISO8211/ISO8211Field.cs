@@ -179,8 +179,6 @@ namespace Galdara.ISO8211
 
         public void ExtractFromStream(BinaryReader binReader)
         {
-            long startPos = binReader.BaseStream.Position;
-
             try
             {
                 // ReadBytes returns fewer bytes than requested when the stream ends early; no

@@ -1113,7 +1113,7 @@ namespace Galdara.ISO8211
 
 			genField.Name = fieldFormat.Name;
 			genField.Label = fieldFormat.Tag;
-			bool m_isATTF = fieldFormat.Tag == "ATTF";
+			bool isATTF = fieldFormat.Tag == "ATTF";
 			bool isNATF = fieldFormat.Tag == "NATF";
 
 			GeneralSubfield genSubfield = null;
@@ -1156,7 +1156,7 @@ namespace Galdara.ISO8211
 							break;
 						}
 						case iso8211SubfieldType.variableLength:
-							if(m_isATTF)
+							if(isATTF)
 							{
 								lenConsumed = isoConverter.MakeVarSubfield(fieldDataBuf, genSubfield, isoSubfieldFormat.Length, isoSubfieldFormat.Delimiter, m_readerStruct.aall);
 								// A variable subfield is followed by its unit terminator, so one

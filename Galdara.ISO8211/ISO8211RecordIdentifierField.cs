@@ -28,8 +28,6 @@ namespace Galdara.ISO8211
 
         public GeneralBuffer BuildField()
         {
-            GeneralBuffer m_generalBuffer = new GeneralBuffer();
-            
             return null;
         }
 
@@ -39,17 +37,17 @@ namespace Galdara.ISO8211
         /// </summary>
         public GeneralBuffer BuildRecordNumber()
         {
-            GeneralBuffer m_generalBuffer = new GeneralBuffer();
+            GeneralBuffer generalBuffer = new GeneralBuffer();
             
             ushort recNum = Convert.ToUInt16(m_recNumber);
             byte[] tmpId = BitConverter.GetBytes(recNum);
             
             Encoding.Default.GetChars(tmpId);
 
-            m_generalBuffer.WriteData(tmpId, 0, 2);
-            m_generalBuffer.WriteFT();
+            generalBuffer.WriteData(tmpId, 0, 2);
+            generalBuffer.WriteFT();
 
-            return m_generalBuffer;
+            return generalBuffer;
         }
         
         /// <summary>
@@ -58,12 +56,12 @@ namespace Galdara.ISO8211
         /// </summary>
         public GeneralBuffer BuildRecordNumerASCII()
         {
-            GeneralBuffer m_generalBuffer = new GeneralBuffer();
+            GeneralBuffer generalBuffer = new GeneralBuffer();
             
-            m_generalBuffer.WriteData(m_recNumber.ToString().PadLeft(5, '0').ToCharArray());
-            m_generalBuffer.WriteFT();
+            generalBuffer.WriteData(m_recNumber.ToString().PadLeft(5, '0').ToCharArray());
+            generalBuffer.WriteFT();
 
-            return m_generalBuffer;
+            return generalBuffer;
         }
     }
 }
