@@ -221,9 +221,7 @@ namespace Galdara.S57Objects
 			Dictionary<RcidPair, IMultipoint> dctDataLimitVtxs1 = s57Cell1.DctDataLimitVtxs;
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm1 = s57Cell1.DctDataLimitEdgeSegm;
 			Dictionary<RcidPair, List<uint>> dctDataLimitRcids1 = s57Cell1.DctDataLimitEdgeRcids;
-			Dictionary<RcidPair, IMultipoint> dctDataLimitVtxs2 = s57Cell2.DctDataLimitVtxs;
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm2 = s57Cell2.DctDataLimitEdgeSegm;
-			Dictionary<RcidPair, List<uint>> dctDataLimitRcids2 = s57Cell2.DctDataLimitEdgeRcids;
 
 			foreach (RcidPair rp1 in dctDataLimitVtxs1.Keys)
 			{
@@ -299,11 +297,9 @@ namespace Galdara.S57Objects
 		/// </summary>
 		public static void SplitMultipartGeometries(ref S57Cell s57Cell)
 		{
-			Dictionary<RcidPair, IMultipoint> dctDataLimitVtxs1 = s57Cell.DctDataLimitVtxs;
 			Dictionary<RcidPair, IMultipoint> dctDataLimitVtxs2 = new Dictionary<RcidPair, IMultipoint>();
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm1 = s57Cell.DctDataLimitEdgeSegm;
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm2 = new Dictionary<RcidPair, Dictionary<uint, List<ILine>>>();
-			Dictionary<RcidPair, List<uint>> dctDataLimitRcids1 = s57Cell.DctDataLimitEdgeRcids;
 			Dictionary<RcidPair, List<uint>> dctDataLimitRcids2 = new Dictionary<RcidPair, List<uint>>();
 
 			foreach (RcidPair rp1 in dctDataLimitSegm1.Keys)
@@ -502,7 +498,6 @@ namespace Galdara.S57Objects
 				tol *= comf;
 
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm1 = s57Cell1.DctDataLimitEdgeSegm;
-			Dictionary<RcidPair, List<uint>> dctDataLimitRcids1 = s57Cell1.DctDataLimitEdgeRcids;
 
 			foreach (RcidPair rp1 in dctDataLimitSegm1.Keys)
 			{
@@ -623,7 +618,6 @@ namespace Galdara.S57Objects
 				Dictionary<uint, List<ILine>> dIns = new Dictionary<uint, List<ILine>>();
 				List<IPoint> lDelVtxs = new List<IPoint>();
 				List<IPoint> lIntvectors = new List<IPoint>();
-				List<int> modifiedSegm = new List<int>();
 
 				//Search for segments that should be removed or should be clipped by the cell envelope.
 				foreach (uint key in dctSegms.Keys)
@@ -865,9 +859,7 @@ namespace Galdara.S57Objects
 		{
 			Dictionary<RcidPair, IMultipoint> dctDataLimitVtxs1 = s57Cell1.DctDataLimitVtxs;
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm2 = s57Cell2.DctDataLimitEdgeSegm;
-			Dictionary<RcidPair, List<uint>> dctDataLimitRcids1 = s57Cell1.DctDataLimitEdgeRcids;
 
-			Dictionary<List<uint>, double> dctLinePairs = new Dictionary<List<uint>, double>();
 			lstDataLimitMatch = new List<DataLimitMatch>();
 
 			//Collect distance for all points to all line segments of all data limit lines.
@@ -949,9 +941,7 @@ namespace Galdara.S57Objects
 		{
 			Dictionary<RcidPair, IMultipoint> dctDataLimitVtxs1 = s57Cell1.DctDataLimitVtxs;
 			Dictionary<RcidPair, Dictionary<uint, List<ILine>>> dctDataLimitSegm2 = s57Cell2.DctDataLimitEdgeSegm;
-			Dictionary<RcidPair, List<uint>> dctDataLimitRcids1 = s57Cell1.DctDataLimitEdgeRcids;
 
-			Dictionary<List<uint>, double> dctLinePairs = new Dictionary<List<uint>, double>();
 			lstDataLimitMatch = new List<DataLimitMatch>();
 
 			//Collect distance for all points to all line segments of all data limit lines.

@@ -315,7 +315,6 @@ namespace Galdara.S57Objects
             { return; }
 
             //From the edges, we get the points
-            int epnt = edges.Count();
             List<IPoint> pnts = new List<IPoint>();
             foreach (S57Edge edge in edges)
             {
@@ -596,7 +595,7 @@ namespace Galdara.S57Objects
             bool blnOverlap = false;
 
             //Case 1: env2.points fully inside env1
-            List<IPoint> lstEnv2Pnts = ((IPointCollection)otherCell.CellEnvelope.RingCollection[0]).ToPointCollection();
+            List<IPoint> lstEnv2Pnts = otherCell.CellEnvelope.RingCollection[0].ToPointCollection();
             // Only the first four points are tested because the fifth repeats the first corner.
             for (int pc = 0; pc < 4; pc++)
             {
@@ -611,7 +610,7 @@ namespace Galdara.S57Objects
             {
 
                 //Case 2: env1.points fully inside env2
-                List<IPoint> lstEnv1Pnts = ((IPointCollection)m_cellEnvelope.RingCollection[0]).ToPointCollection();
+                List<IPoint> lstEnv1Pnts = m_cellEnvelope.RingCollection[0].ToPointCollection();
                 for (int pc = 0; pc < 4; pc++)
                 {
                     if (Point.PointInPolygon(lstEnv1Pnts[pc], otherCell.CellEnvelope))

@@ -998,7 +998,6 @@ namespace Galdara.S57Objects
             List<S57Edge> lstEdges = s57Cell.S57Edges;
             List<S57ConnectedNode> lstConNodes = s57Cell.S57ConnectedNodes;
             List<S57IsolatedNode> lstIsNodes = s57Cell.S57IsolatedNodes;
-            List<S57IsolatedNode3D> lstIsNodes3D = s57Cell.S57IsolatedNodes3D;
             switch (s57feat.PRIM)
             {
                 case 1://point
@@ -1706,8 +1705,7 @@ namespace Galdara.S57Objects
                     // A node RCID of 0 stops the walk, so 0 must never be a real node RCID.
                     while (cnRcid1 > 0)
                     {
-                        var lstS57E1 = lstS57Edges;
-                        S57Edge s57eTmp = lstS57E1
+                        S57Edge s57eTmp = lstS57Edges
                             .Find(e => !lstUsedEdges.Contains(e.RCID)
                                      && (e.BeginningNodeRCID == cnRcid1
                                       || e.EndNodeRCID == cnRcid1)
@@ -1730,8 +1728,7 @@ namespace Galdara.S57Objects
 
                     while (cnRcid2 > 0)
                     {
-                        var lstS57E2 = lstS57Edges;
-                        S57Edge s57eTmp = lstS57E2
+                        S57Edge s57eTmp = lstS57Edges
                             .Find(e => !lstUsedEdges.Contains(e.RCID)
                                         && (e.EndNodeRCID == cnRcid2
                                          || e.BeginningNodeRCID == cnRcid2)

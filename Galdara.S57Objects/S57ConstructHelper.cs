@@ -48,7 +48,6 @@ namespace Galdara.S57Objects
                 }
             }
             //From the edges, we get the points
-            int epnt = edges.Count();
 
             // Points come from the connected nodes at the ends of the selected edges, not from
             // intermediate edge vertices, so a bulging edge can extend past this envelope.
@@ -112,7 +111,6 @@ namespace Galdara.S57Objects
                 }
             }
             //From the edges, we get the points
-            int epnt = edges.Count();
 
             List<IPoint> pnts2 = S57ObjectSearch.CNodesToPoints(edges, s57Cell.S57ConnectedNodes, false);
             mp1.AddPoints(pnts2);
