@@ -58,19 +58,19 @@ namespace Galdara.S57Reader
             int startIndex = 7;
             // Text subfields are variable length, so each end is found by scanning for the next
             // unit separator; the order of fields must follow the record exactly.
-            int endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            int endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
 
             // DSNM
             dsid.DSNM = ValueConverter.GetString(bDsid, endIndex, startIndex, 1);
 
             // EDTN            
             startIndex = endIndex + 1;
-            endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
             dsid.EDTN = ValueConverter.GetString(bDsid, endIndex, startIndex, 1);
 
             // UPDN
             startIndex = endIndex + 1;
-            endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
             dsid.UPDN = ValueConverter.GetString(bDsid, endIndex, startIndex, 1);
 
             // UADT
@@ -85,7 +85,7 @@ namespace Galdara.S57Reader
             startIndex = startIndex + 8;
 
             // STED
-            endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
             // Read as 4 fixed characters; the separator index found above is not used for this
             // field.
             dsid.STED = ValueConverter.GetFixedString(bDsid, 4, startIndex, 1);
@@ -97,12 +97,12 @@ namespace Galdara.S57Reader
             startIndex++;
 
             // PSDN
-            endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
             dsid.PSDN = ValueConverter.GetString(bDsid, endIndex, startIndex, 1);
 
             // PRED
             startIndex = endIndex + 1;
-            endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
             dsid.PRED = ValueConverter.GetString(bDsid, endIndex, startIndex, 1);
 
             // PROF
@@ -117,7 +117,7 @@ namespace Galdara.S57Reader
             startIndex = startIndex + 2;
 
             // COMT
-            endIndex = Array.IndexOf(bDsid, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
+            endIndex = Array.IndexOf(bDsid, ValueConverter.UNIT_SEPARATOR_LEVEL1, startIndex);
             dsid.COMT = ValueConverter.GetString(bDsid, endIndex, startIndex, 1);
 
             return dsid;
@@ -163,7 +163,7 @@ namespace Galdara.S57Reader
             dspm.SOMF = ValueConverter.GetValue_b14(bDspm, intStart);
             intStart += 4;
             // COMT is the only variable-length field and ends at the next unit separator.
-            int intEnd = Array.IndexOf(bDspm, (byte)ValueConverter.UNIT_SEPARATOR_LEVEL1, intStart);
+            int intEnd = Array.IndexOf(bDspm, ValueConverter.UNIT_SEPARATOR_LEVEL1, intStart);
             dspm.COMT = ValueConverter.GetString(bDspm, intEnd, intStart, 1);
 
             return dspm;

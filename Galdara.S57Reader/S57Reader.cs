@@ -328,8 +328,8 @@ namespace Galdara.S57Reader
                             int length;
 
                             FieldPosAndLen(dir.DirectoryString, "CATD",
-                                            (int)leader.LeaderEntryMap.SizeOfFieldLenght,
-                                            (int)leader.LeaderEntryMap.SizeOfFieldPosition,
+                                            leader.LeaderEntryMap.SizeOfFieldLenght,
+                                            leader.LeaderEntryMap.SizeOfFieldPosition,
                                             out pos, out length);
                             if (pos < 0 || length < 0 || currPos + pos + length > streamLenCatalog)
                             {
@@ -422,13 +422,13 @@ namespace Galdara.S57Reader
         public void Import(S57Cell s57Cell)
         {
             // initial values for AALL and NALL extended names. In case of missing DSSI field
-            ushort m_AALL = 1;   // Form-Preserving Character Subset
-            ushort m_NALL = 1;// Form-Preserving Character Subset                
+            ushort aall = 1;   // Form-Preserving Character Subset
+            ushort nall = 1;// Form-Preserving Character Subset                
             if (s57Cell.MetaObjects != null && s57Cell.MetaObjects.Count > 0 && s57Cell.MetaObjects.ContainsField("DSSI"))
             {
                 S57MetaDSSI metadata = (S57MetaDSSI)s57Cell.MetaObjects.GetByName("DSSI");
-                m_AALL = metadata.AALL;
-                m_NALL = metadata.NALL;
+                aall = metadata.AALL;
+                nall = metadata.NALL;
             }
 
             // init members
@@ -441,8 +441,8 @@ namespace Galdara.S57Reader
 
             long streamLength = m_br.BaseStream.Length;
 
-            Dictionary<string, ISO8211Converter> m_convertDictionary = new Dictionary<string, ISO8211Converter>();
-            ISO8211Reader isoReader = new ISO8211Reader(m_br, m_convertDictionary, m_AALL, m_NALL);
+            Dictionary<string, ISO8211Converter> convertDictionary = new Dictionary<string, ISO8211Converter>();
+            ISO8211Reader isoReader = new ISO8211Reader(m_br, convertDictionary, aall, nall);
             // create iteratore sul reader;
             ISO8211RecordIterator isoIterator = new ISO8211RecordIterator(isoReader);
             int gr = 0;
@@ -539,7 +539,7 @@ namespace Galdara.S57Reader
         }
 
         /// <summary>
-        /// From a specific position on SX57 get the Leaded and 
+        /// From a specific position on S57 get the Leaded and 
         /// all the entry parameters (5.2.3 plus 6.3)
         /// </summary>
         /// <param name="pos"></param>
@@ -557,7 +557,6 @@ namespace Galdara.S57Reader
 
             m_br.BaseStream.Position = pos;  //long for pos
             byte[] reckLeadr = m_br.ReadBytes(24);
-            string strLeader = m_utf8.GetString(reckLeadr);
 
             // first 12 characters for 5.2.1.1
             lead.RecordLength = Convert.ToInt64(m_utf8.GetString(reckLeadr, 0, 5));
@@ -663,24 +662,24 @@ namespace Galdara.S57Reader
                 #region Use BinaryReader
                 try
                 {
-                    BinaryReader m_br = new BinaryReader(File.OpenRead(filename)); // long for pos
-                    m_br.BaseStream.Position = 0;  //long for pos
-                    byte[] reckLeadr = m_br.ReadBytes(24);
-                    m_br.Close();
+                    BinaryReader br = new BinaryReader(File.OpenRead(filename)); // long for pos
+                    br.BaseStream.Position = 0;  //long for pos
+                    byte[] reckLeadr = br.ReadBytes(24);
+                    br.Close();
 
-                    UTF8Encoding m_utf8 = new UTF8Encoding();
-                    string strLeader = m_utf8.GetString(reckLeadr);
+                    UTF8Encoding utf8 = new UTF8Encoding();
+                    string strLeader = utf8.GetString(reckLeadr);
 
                     // first 12 characters for 5.2.1.1
-                    string interchgLevel = m_utf8.GetString(reckLeadr, 5, 1);
-                    string leaderIden = m_utf8.GetString(reckLeadr, 6, 1);
-                    string extIndic = m_utf8.GetString(reckLeadr, 7, 1);
-                    string verNum = m_utf8.GetString(reckLeadr, 8, 1);
-                    string appIdentif = m_utf8.GetString(reckLeadr, 9, 1);
-                    string fCLength = m_utf8.GetString(reckLeadr, 10, 2);
+                    string interchgLevel = utf8.GetString(reckLeadr, 5, 1);
+                    string leaderIden = utf8.GetString(reckLeadr, 6, 1);
+                    string extIndic = utf8.GetString(reckLeadr, 7, 1);
+                    string verNum = utf8.GetString(reckLeadr, 8, 1);
+                    string appIdentif = utf8.GetString(reckLeadr, 9, 1);
+                    string fCLength = utf8.GetString(reckLeadr, 10, 2);
 
                     // we don't read 5.2.1.2
-                    string exChSIndicator = m_utf8.GetString(reckLeadr, 17, 3);
+                    string exChSIndicator = utf8.GetString(reckLeadr, 17, 3);
 
                     // they must have expected value                    
                     if (interchgLevel != "3" ||
@@ -750,7 +749,7 @@ namespace Galdara.S57Reader
             if (posField > -1)
             {
                 string fieldTag;
-                fieldTag = sDirectory.Substring(posField, (int)(iDrLenFieldSize + iDrPosFieldSize + 4));
+                fieldTag = sDirectory.Substring(posField, iDrLenFieldSize + iDrPosFieldSize + 4);
                 string strFieldLen = fieldTag.Substring(4, iDrLenFieldSize);
                 string strFieldPos = fieldTag.Substring(4 + iDrLenFieldSize, iDrPosFieldSize);
                 fieldPos = Convert.ToInt64(strFieldPos);
@@ -780,7 +779,7 @@ namespace Galdara.S57Reader
             if (posField > -1)
             {
                 string fieldTag;
-                fieldTag = sDirectory.Substring(posField, (int)(iDrLenFieldSize + iDrPosFieldSize + 4));
+                fieldTag = sDirectory.Substring(posField, iDrLenFieldSize + iDrPosFieldSize + 4);
                 string strFieldLen = fieldTag.Substring(4, iDrLenFieldSize);
                 string strFieldPos = fieldTag.Substring(4 + iDrLenFieldSize, iDrPosFieldSize);
                 fieldPos = Convert.ToInt64(strFieldPos);
@@ -803,9 +802,9 @@ namespace Galdara.S57Reader
         {
             long fieldPos;
             int fieldLen;
-            int posField = FieldPosAndLen(sDirectory, fieldTag,
-                                        (int)sizeOfFieldLen,
-                                        (int)sizeOfFieldPos,
+            FieldPosAndLen(sDirectory, fieldTag,
+                                        sizeOfFieldLen,
+                                        sizeOfFieldPos,
                                         out fieldPos, out fieldLen);
 
             if (fieldPos < 0 || fieldLen < 0 || drPos + fieldPos + fieldLen > m_br.BaseStream.Length)
@@ -1151,7 +1150,7 @@ namespace Galdara.S57Reader
                                 s57Feat.PRIM = Convert.ToByte(lstGenSub[j].Value);
                                 break;
                             case "RVER":
-                                s57Feat.RVER = (ushort)Convert.ToByte(lstGenSub[j].Value);
+                                s57Feat.RVER = Convert.ToByte(lstGenSub[j].Value);
                                 break;
                             case "RUIN":
                                 s57Feat.RUIN = Convert.ToByte(lstGenSub[j].Value);
