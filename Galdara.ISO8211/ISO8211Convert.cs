@@ -31,7 +31,6 @@ namespace Galdara.ISO8211
         alphanumeric = A,
         integer = I,
         real = R,
-        character_code = B,
         binary_uint8 = BUI8,
         binary_uint16 = BUI16,
         binary_uint32 = BUI32,
@@ -87,8 +86,7 @@ namespace Galdara.ISO8211
         vector,
         array,
         concatenated,
-        // the names S57Structure uses: a field without subfields, a repeating field
-        single_float = elementary,
+        // the name S57Structure uses for a repeating field
         vector_repeating_fixed = array
     }
 

@@ -42,9 +42,6 @@ namespace Galdara.S57Writer
         /// </summary>
         public S57Writer()
         {
-            short majVer = 0;
-            short minVer = 1;
-            string Version = "V" + majVer.ToString("00") + "X" + minVer.ToString("00");
         }
 
         /// <summary>
@@ -54,9 +51,6 @@ namespace Galdara.S57Writer
         /// <param name="somf"></param>
         public S57Writer(double comf, double somf)
         {
-            short majVer = 0;
-            short minVer = 1;
-            string Version = "V" + majVer.ToString("00") + "X" + minVer.ToString("00");
             m_comf = comf;
             m_somf = somf;
         }
@@ -96,7 +90,7 @@ namespace Galdara.S57Writer
                 string fileID = "S57 (Catalogue File)";
                 // The catalogue uses its own writer, so m_writer is still the dataset writer after
                 // this call.
-                ISO8211Writer writer = new ISO8211Writer(streamWriter, fileID, catalogueStructureList, (short)0, (short)1);
+                ISO8211Writer writer = new ISO8211Writer(streamWriter, fileID, catalogueStructureList, 0, 1);
                 if (!writer.Success())
                 {
                     success = S57CONVERTERERRORS.S57CNV_CREATE_ISO8211WRITER_ERR + "\nCatalogue";
@@ -269,12 +263,12 @@ namespace Galdara.S57Writer
                 if (Convert.ToInt32(s57MetaDSID.UPDN) == 0)
                 {
                     structureList = S57Structure.ENStructure(s57MetaDSID.AGEN);
-                    m_writer = new ISO8211Writer(streamWriter, m_dataSetName, structureList, (short)0, Convert.ToInt16(s57MetaDSSI.NALL));
+                    m_writer = new ISO8211Writer(streamWriter, m_dataSetName, structureList, 0, Convert.ToInt16(s57MetaDSSI.NALL));
                 }
                 else
                 {
                     structureList = S57Structure.ERStructure(s57MetaDSID.AGEN);
-                    m_writer = new ISO8211Writer(streamWriter, m_dataSetName, structureList, (short)1, Convert.ToInt16(s57MetaDSSI.NALL));
+                    m_writer = new ISO8211Writer(streamWriter, m_dataSetName, structureList, 1, Convert.ToInt16(s57MetaDSSI.NALL));
                 }
                 if (!m_writer.Success())
                 {
@@ -362,10 +356,7 @@ namespace Galdara.S57Writer
                 S57Node s57Node = null;
                 for (int i = 0; i < alINodes.Count; i++)
                 {
-                    // The elements are cast to S57Node with as, so an element that is not an
-                    // S57Node arrives as null and throws on its first member access, and the rest
-                    // of the list is not written.
-                    s57Node = alINodes[i] as S57Node;
+                    s57Node = alINodes[i];
                     GeneralRecord genRec = new GeneralRecord();
                     Insert_node_record(genRec, s57Node);
                     m_writer.AddRecord(genRec);
@@ -399,7 +390,7 @@ namespace Galdara.S57Writer
                 S57IsolatedNode3D s57Node = null;
                 for (int i = 0; i < alINodes.Count; i++)
                 {
-                    s57Node = alINodes[i] as S57IsolatedNode3D;
+                    s57Node = alINodes[i];
                     // the soundings of one record share its coordinate list: write the record once
                     if (alINodes.FindIndex(n => n.RCID == s57Node.RCID) < i)
                         continue;
@@ -437,7 +428,7 @@ namespace Galdara.S57Writer
                 for (int i = 0; i < lstS57Features.Count; i++)
                 {
                     genRec = new GeneralRecord();
-                    Insert_pfeature_record(genRec, lstS57Features[i] as S57Feature);
+                    Insert_pfeature_record(genRec, lstS57Features[i]);
                     m_writer.AddRecord(genRec);
                 }
             }
@@ -470,7 +461,7 @@ namespace Galdara.S57Writer
                 for (int i = 0; i < alCNodes.Count; i++)
                 {
                     genRec = new GeneralRecord();
-                    Insert_node_record(genRec, alCNodes[i] as S57Node);
+                    Insert_node_record(genRec, alCNodes[i]);
                     m_writer.AddRecord(genRec);
                 }
             }
@@ -502,7 +493,7 @@ namespace Galdara.S57Writer
                 for (int i = 0; i < lstS57Edges.Count; i++)
                 {
                     genRec = new GeneralRecord();
-                    this.Insert_edge_record(genRec, (lstS57Edges[i] as S57Edge));
+                    this.Insert_edge_record(genRec, lstS57Edges[i]);
                     m_writer.AddRecord(genRec);
                 }
             }
@@ -534,7 +525,7 @@ namespace Galdara.S57Writer
                 for (int i = 0; i < lstS57Features.Count; i++)
                 {
                     GeneralRecord genRec = new GeneralRecord();
-                    Insert_afeature_record(genRec, lstS57Features[i] as S57Feature);
+                    Insert_afeature_record(genRec, lstS57Features[i]);
                     m_writer.AddRecord(genRec);
                 }
             }
@@ -565,7 +556,7 @@ namespace Galdara.S57Writer
                 S57Feature s57Aggregate = null;
                 for (int i = 0; i < alCollections.Count; i++)
                 {
-                    s57Aggregate = alCollections[i] as S57Feature;
+                    s57Aggregate = alCollections[i];
                     GeneralRecord genRec = new GeneralRecord();
                     Insert_collection_record(genRec, s57Aggregate);
                     m_writer.AddRecord(genRec);
@@ -700,11 +691,11 @@ namespace Galdara.S57Writer
 				{
 					// Polynomial must already be built by crc_check before this runs; while it is
 					// still 0 this branch only shifts.
-					accum = (uint)((accum>>1)^Polynomial);
+					accum = (accum>>1)^Polynomial;
 				}
 				else
 				{
-					accum = (uint)(accum >> 1);
+					accum = accum >> 1;
 				}
 				data =(ushort)(data>>1);
 			}
@@ -725,7 +716,7 @@ namespace Galdara.S57Writer
 			{
 				for (bytesRead=0;bytesRead < PolyCoefficients.Length -1;bytesRead++)
 				{
-					Polynomial |= (Convert.ToUInt32(1L << (31 - (int)PolyCoefficients[bytesRead])));
+					Polynomial |= (Convert.ToUInt32(1L << (31 - PolyCoefficients[bytesRead])));
 				}
 				// Reads characters until one equals zero, so a zero byte ends the checksum early,
 				// and running out of input throws and is logged.
@@ -757,7 +748,7 @@ namespace Galdara.S57Writer
 			{
 				for (int i=0;i < PolyCoefficients.Length -1;i++)
 				{
-					Polynomial |= (Convert.ToUInt32(1L << (31 - (int)PolyCoefficients[i])));
+					Polynomial |= (Convert.ToUInt32(1L << (31 - PolyCoefficients[i])));
 				}
 				long fsLength = fs.Length;
 				byte[] bytes = new byte[fsLength];
@@ -1071,7 +1062,7 @@ namespace Galdara.S57Writer
 			// value.
 			for (int i = 0; i < alEdgeCoords.Count; i++)
 			{
-                PointCoordinates TheCoord = (PointCoordinates)alEdgeCoords[i];
+                PointCoordinates TheCoord = alEdgeCoords[i];
 
 				GeneralField genSGField = new GeneralField();
 				genSGField.Label = "SG2D";
@@ -1268,7 +1259,7 @@ namespace Galdara.S57Writer
                     genATTFField = new GeneralField();
                     genATTFField.Label = "ATTF";
                     AddSubfieldBUI16(genATTFField, "ATTL", attrVal);
-                    AddSubfield(genATTFField, "ATVL", attributeDictionary[attrVal] as string);
+                    AddSubfield(genATTFField, "ATVL", attributeDictionary[attrVal]);
                     genRec.FieldList.Add(genATTFField);
                 }
             }
@@ -1283,7 +1274,7 @@ namespace Galdara.S57Writer
                     genATTFField = new GeneralField();
                     genATTFField.Label = "NATF";
                     AddSubfieldBUI16(genATTFField, "ATTL", attrVal);
-                    AddSubfield(genATTFField, "ATVL", attributeDictionary[attrVal] as string);
+                    AddSubfield(genATTFField, "ATVL", attributeDictionary[attrVal]);
                     genRec.FieldList.Add(genATTFField);
                 }
             }
@@ -1313,7 +1304,7 @@ namespace Galdara.S57Writer
                     genATTVField = new GeneralField();
                     genATTVField.Label = "ATTV";
                     AddSubfieldBUI16(genATTVField, "ATTL", attrVal);
-                    AddSubfield(genATTVField, "ATVL", attributeDictionary[attrVal] as string);
+                    AddSubfield(genATTVField, "ATVL", attributeDictionary[attrVal]);
                     genRec.FieldList.Add(genATTVField);
                 }
             }

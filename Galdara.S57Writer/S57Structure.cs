@@ -62,7 +62,7 @@ namespace Galdara.S57Writer
 			ISO8211FieldFormat fieldFormat = new ISO8211FieldFormat();
 			// Same leader as ERStructure: one unnamed 16-bit unsigned subfield. CatalogueStructure
 			// instead uses a five-character integer.
-			fieldFormat.DataStructCode = iso8211DataStructCode.single_float;
+			fieldFormat.DataStructCode = iso8211DataStructCode.elementary;
 			fieldFormat.DataTypeCode   = iso8211DataTypeCode.bit_string;
 			fieldFormat.Name           = "ISO 8211 Record Identifier";
 			// Tag 0001 is the record identifier field. It is added to the list before every data
@@ -630,7 +630,7 @@ namespace Galdara.S57Writer
 			subFieldFormat = new ISO8211SubfieldFormat();
 			subFieldFormat.Label          = "NAME";
 			subFieldFormat.SubFieldType   = iso8211SubfieldType.fixed_length;
-			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.character_code;
+			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.B;
 			subFieldFormat.BinDataFormat  = iso8211BinDataFormat.none;
 			// NAME is 40 long: the 8-bit RCNM plus the 32-bit RCID of the pointed-to record, both
 			// as declared in VRID above. Change either of those widths and this one must follow.
@@ -967,7 +967,7 @@ namespace Galdara.S57Writer
 			subFieldFormat = new ISO8211SubfieldFormat();
 			subFieldFormat.Label          = "LNAM";
 			subFieldFormat.SubFieldType   = iso8211SubfieldType.fixed_length;
-			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.character_code;
+			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.B;
 			subFieldFormat.BinDataFormat  = iso8211BinDataFormat.none;
 			// LNAM is 64 long: AGEN 16 + FIDN 32 + FIDS 16, the three FOID subfields above.
 			// Widening FIDN or FIDS without changing this length breaks the match.
@@ -1013,7 +1013,7 @@ namespace Galdara.S57Writer
 			subFieldFormat = new ISO8211SubfieldFormat();
 			subFieldFormat.Label          = "NAME";
 			subFieldFormat.SubFieldType   = iso8211SubfieldType.fixed_length;
-			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.character_code;
+			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.B;
 			subFieldFormat.BinDataFormat  = iso8211BinDataFormat.none;
 			// Same 40-bit NAME as in VRPT, built from VRID's 8-bit RCNM and 32-bit RCID. It shares
 			// caBin and so the agency string.
@@ -1074,7 +1074,7 @@ namespace Galdara.S57Writer
 		
 			// ISO 8211 Record Identifier Field ("Leader field")
 			ISO8211FieldFormat fieldFormat = new ISO8211FieldFormat();
-			fieldFormat.DataStructCode = iso8211DataStructCode.single_float;		// no subfields -> single_float
+			fieldFormat.DataStructCode = iso8211DataStructCode.elementary;		// no subfields -> elementary
 			fieldFormat.DataTypeCode   = iso8211DataTypeCode.implicit_point;
 			fieldFormat.Name           = "ISO 8211 Record Identifier";
 			fieldFormat.Tag            = "0001";
@@ -1263,7 +1263,7 @@ namespace Galdara.S57Writer
 			
 			// ISO 8211 Record Identifier Field ("Leader field")
 			ISO8211FieldFormat fieldFormat = new ISO8211FieldFormat();
-			fieldFormat.DataStructCode = iso8211DataStructCode.single_float;		// no subfields -> single_float
+			fieldFormat.DataStructCode = iso8211DataStructCode.elementary;		// no subfields -> elementary
 			// Binary leader identical to the one in ENStructure; keep the two in step.
 			fieldFormat.DataTypeCode   = iso8211DataTypeCode.bit_string;
 			fieldFormat.Name           = "ISO 8211 Record Identifier";
@@ -1858,7 +1858,7 @@ namespace Galdara.S57Writer
 			subFieldFormat = new ISO8211SubfieldFormat();
 			subFieldFormat.Label          = "NAME";
 			subFieldFormat.SubFieldType   = iso8211SubfieldType.fixed_length;
-			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.character_code;
+			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.B;
 			subFieldFormat.BinDataFormat  = iso8211BinDataFormat.none;
 			// 40 = RCNM 8 + RCID 32 from VRID in this structure. It uses caBin, which got the
 			// agency at the top of the method.
@@ -2282,7 +2282,7 @@ namespace Galdara.S57Writer
 			subFieldFormat = new ISO8211SubfieldFormat();
 			subFieldFormat.Label          = "LNAM";
 			subFieldFormat.SubFieldType   = iso8211SubfieldType.fixed_length;
-			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.character_code;
+			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.B;
 			subFieldFormat.BinDataFormat  = iso8211BinDataFormat.none;
 			// 64 = AGEN 16 + FIDN 32 + FIDS 16, the FOID subfields declared just above. It uses
 			// caBin, which carries the agency set at the top.
@@ -2371,7 +2371,7 @@ namespace Galdara.S57Writer
 			subFieldFormat = new ISO8211SubfieldFormat();
 			subFieldFormat.Label          = "NAME";
 			subFieldFormat.SubFieldType   = iso8211SubfieldType.fixed_length;
-			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.character_code;
+			subFieldFormat.AsciiDataFormat= iso8211AsciiDataFormat.B;
 			subFieldFormat.BinDataFormat  = iso8211BinDataFormat.none;
 			// Same 40-bit NAME as VRPT above, and the same caBin converter carrying the agency.
 			subFieldFormat.Length		  = 40;
