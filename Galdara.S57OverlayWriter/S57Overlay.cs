@@ -133,7 +133,7 @@ namespace Galdara.S57OverlayWriter
         public void WriteToS57File()
         {   
             string error;
-            uint sgcc = 2;
+            uint noOfMetaRecords = 2;
             // Every list property must be assigned before this call. A null list throws here or on
             // the next line, before anything is logged or written.
             uint noOfLineAndAreaFeatures = (uint)m_lstS57Features.Count;
@@ -143,7 +143,7 @@ namespace Galdara.S57OverlayWriter
             // This stays 0, so the line and area count handed to the general records is the full
             // feature count. For example, 10 features give 10. Because the values are unsigned, a
             // subtraction larger than the total would wrap around instead of going negative.
-            uint noOfPointFeatures = (uint)0;
+            uint noOfPointFeatures = 0;
 
             // COMF and SOMF are copied to the writer only when writing starts, so changes made
             // after this call have no effect on the file.
@@ -173,7 +173,7 @@ namespace Galdara.S57OverlayWriter
             // The counts declared here are taken from the same lists that are written below. If a
             // list changes between this call and its own write step, the declared count and the
             // written records no longer match.
-            error = enWriter.WriteGeneralRecords(m_MetaObjects, sgcc,
+            error = enWriter.WriteGeneralRecords(m_MetaObjects, noOfMetaRecords,
                   0, noOfLineAndAreaFeatures - noOfPointFeatures , noOfNodes, 
                   (uint) (m_lstS57CNode.Count), (uint) (m_lstS57Edge.Count));
             if (error != S57CONVERTERERRORS.S57CNV_SUCCESS.ToString())
