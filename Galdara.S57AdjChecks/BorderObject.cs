@@ -222,7 +222,6 @@ namespace Galdara.S57AdjChecks
             for (int i = 0; i < attrCodes.Length; i++)
             {
                 uint attl = attrCodes[i];
-                string acr = s57Search.GetAttrAcronym(attl);
 
                 if (s57f.AttrDictionary == null )
                 {

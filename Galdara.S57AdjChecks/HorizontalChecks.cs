@@ -360,7 +360,7 @@ namespace Galdara.S57AdjChecks
                 }
 
                 // Only a single run with more than one point is treated as a whole-limit overlap
-                // or gap. Several runs fall through to the intersect report at 416.
+                // or gap. Several runs fall through to the intersect report below.
                 if (lstLLRs.Count == 1)
                 {
                     if (lstLLRs[0].CountPoints() > 1)
@@ -511,7 +511,7 @@ namespace Galdara.S57AdjChecks
         /// </summary>
         public void CheckFeatureAlignment(bool bDirect)
         {
-            Dictionary<string, S57PriorityObject> m_dctS57Classes = this.m_s57Search.PriorityClasses("HOR");
+            Dictionary<string, S57PriorityObject> dctPriorityClass = this.m_s57Search.PriorityClasses("HOR");
             uint classCode;
             string[] attrArray;
             uint[] attrCodes;
@@ -529,7 +529,7 @@ namespace Galdara.S57AdjChecks
 
             foreach (DataLimitMatch dlMatch in this.m_lstDataLimitMatch)
             {
-                foreach (string kn in m_dctS57Classes.Keys)
+                foreach (string kn in dctPriorityClass.Keys)
                 {
                     classCode = this.m_s57Search.GetClassCode(kn);
                     switch (classCode)
@@ -539,7 +539,7 @@ namespace Galdara.S57AdjChecks
                         case 154:
                             break;
                         default:
-                            attrArray = m_dctS57Classes[kn].attributes;
+                            attrArray = dctPriorityClass[kn].attributes;
                             attrCodes = new uint[attrArray.Length];
                             for (ix = 0; ix < attrArray.Length; ix++)
                             {
@@ -550,7 +550,7 @@ namespace Galdara.S57AdjChecks
                             lstS57F1 = this.m_s57Search.FindFeaturesByPrim(this.m_s57Cell_1.S57Features, kn, 3);
                             // For class 42, DRGARE and UNSARE areas are added to the candidates,
                             // so they can match across the border with that class. Their own OBJL
-                            // is kept as ClassCode (see 1212), which lets TypeMatch see the class
+                            // is kept as ClassCode (see AObjectsToAnalyze), which lets TypeMatch see the class
                             // difference.
                             if (classCode == 42)
                             {
@@ -810,7 +810,7 @@ namespace Galdara.S57AdjChecks
                         }
                     }
                     // boSelect carries over from earlier segments, so the same RCID can be added
-                    // many times. Duplicates are removed at 757.
+                    // many times. Duplicates are removed below.
                     if (boSelect != null) lstRcidBest.Add(boSelect.FeatureRcid);
                     cntr++;
                 }
@@ -1358,7 +1358,7 @@ namespace Galdara.S57AdjChecks
 
                         borderObj.CellName = cellName;
                         // ClassCode is replaced by the feature's own OBJL. This differs from
-                        // classCode for features merged in at 485.
+                        // classCode for features merged in by CheckFeatureAlignment.
                         borderObj.ClassCode = s57f.OBJL;
 
                         lstBo.Add(borderObj);
@@ -1679,12 +1679,12 @@ namespace Galdara.S57AdjChecks
                     }
 
                     uint num1 = 0, num2 = 0;
-                    // OBJL 302 is the class code given to DataLimit records (see 81). Those
+                    // OBJL 302 is the class code given to DataLimit records (see CheckDataLimits). Those
                     // features always have their text appended to attribute 102 instead of taking
                     // the first free slot.
                     if (s57f.OBJL == 302)
                     {
-                        num1 = AppendTestInformation(attrRep1, dctAttr, 102);
+                        num1 = AppendTestInformation(attrRep1, dctAttr, (uint)CodesNAT_TEST_S57Attributes.TEST);
                     }
                     else
                     {
@@ -1692,7 +1692,7 @@ namespace Galdara.S57AdjChecks
                         // four already hold text, it returns 0 and the report is appended to 300.
                         num1 = AddTestInformation(attrRep1, dctAttr);
                         if (num1 == 0)
-                            num1 = AppendTestInformation(attrRep1, dctAttr, 300);
+                            num1 = AppendTestInformation(attrRep1, dctAttr, (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM);
                     }
 
                     // A secondary report goes into the next free slot. If none is free, it is
@@ -1704,17 +1704,17 @@ namespace Galdara.S57AdjChecks
                         num2 = AddTestInformation(attrRep2, dctAttr);
                         if (num2 == 0)
                         {
-                            if (num1 == 102)
-                                num2 = AppendTestInformation(attrRep2, dctAttr, 300);
-                            else if (num1 == 300)
-                                num2 = AppendTestInformation(attrRep2, dctAttr, 304);
+                            if (num1 == (uint)CodesNAT_TEST_S57Attributes.TEST)
+                                num2 = AppendTestInformation(attrRep2, dctAttr, (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM);
+                            else if (num1 == (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM)
+                                num2 = AppendTestInformation(attrRep2, dctAttr, (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID);
                         }
                     }
                     // For DataLimit results, ReportString2 (the minimum width text) is always
                     // appended to 300, whatever slot the main report used.
                     if (attrRepLog.Length > 0)
                     {
-                        num2 = AppendTestInformation(attrRepLog, dctAttr, 300);
+                        num2 = AppendTestInformation(attrRepLog, dctAttr, (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM);
                     }
 
                 }
@@ -1733,7 +1733,7 @@ namespace Galdara.S57AdjChecks
         {
             // This matches features by both class code and RCID, so a result whose ClassCode
             // differs from the feature's OBJL is not picked up. Point features (PRIM 1) are
-            // handled separately at 1570.
+            // handled separately below.
             var featErrs = from s57f in lstS57Features
                            from chk in lstCheckResults
                            where s57f.OBJL == chk.ClassCode && s57f.PRIM != 1 && (s57f.RCID == chk.FeatureRcid1)
@@ -1755,7 +1755,7 @@ namespace Galdara.S57AdjChecks
             lstE.AddRange(edgeErrs);
 
             // Edges shared by several reported features appear only once here because of the
-            // Distinct at 1549. That keeps any single call from trimming the same edge twice.
+            // Distinct above. That keeps any single call from trimming the same edge twice.
             foreach (S57Edge s57e in lstE)
             {
                 // This edits the cell's own edge objects in place, dropping the first and last
@@ -1775,7 +1775,7 @@ namespace Galdara.S57AdjChecks
             nodesErrs = nodesErrs.Distinct();
 
             // The capacity is only a preallocation. The extra 10 leaves room for the point-feature
-            // nodes added at 1598.
+            // nodes added below.
             lstS57CNodeErr1.Capacity = nodesErrs.Count() + 10;
             lstS57CNodeErr1.AddRange(nodesErrs);
 
@@ -1831,22 +1831,22 @@ namespace Galdara.S57AdjChecks
         public static uint AddTestInformation(string rep, Dictionary<uint, string> dctAttr)
         {
             uint retVal = 0;
-            if (!dctAttr.ContainsKey(102) || dctAttr[102].Length == 0)
+            if (!dctAttr.ContainsKey((uint)CodesNAT_TEST_S57Attributes.TEST) || dctAttr[(uint)CodesNAT_TEST_S57Attributes.TEST].Length == 0)
             {
-                if (!dctAttr.ContainsKey(102))
-                    dctAttr.Add(102, rep);
+                if (!dctAttr.ContainsKey((uint)CodesNAT_TEST_S57Attributes.TEST))
+                    dctAttr.Add((uint)CodesNAT_TEST_S57Attributes.TEST, rep);
                 else
-                    dctAttr[102] = rep;
+                    dctAttr[(uint)CodesNAT_TEST_S57Attributes.TEST] = rep;
 
-                retVal = 102;
+                retVal = (uint)CodesNAT_TEST_S57Attributes.TEST;
             }
-            else if (!dctAttr.ContainsKey(300) || dctAttr[300].Length == 0)
+            else if (!dctAttr.ContainsKey((uint)CodesNAT_TEST_S57Attributes.TEST_ANOM) || dctAttr[(uint)CodesNAT_TEST_S57Attributes.TEST_ANOM].Length == 0)
             {
-                if (!dctAttr.ContainsKey(300))
-                    dctAttr.Add(300, rep);
+                if (!dctAttr.ContainsKey((uint)CodesNAT_TEST_S57Attributes.TEST_ANOM))
+                    dctAttr.Add((uint)CodesNAT_TEST_S57Attributes.TEST_ANOM, rep);
                 else
-                    dctAttr[300] = rep;
-                retVal = 300;
+                    dctAttr[(uint)CodesNAT_TEST_S57Attributes.TEST_ANOM] = rep;
+                retVal = (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM;
             }
             else if (!dctAttr.ContainsKey(158) || dctAttr[158].Length == 0)
             {
@@ -1856,14 +1856,14 @@ namespace Galdara.S57AdjChecks
                     dctAttr[158] = rep;
                 retVal = 158;
             }
-            else if (!dctAttr.ContainsKey(304) || dctAttr[304].Length == 0)
+            else if (!dctAttr.ContainsKey((uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID) || dctAttr[(uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID].Length == 0)
             {
-                if (!dctAttr.ContainsKey(304))
-                    dctAttr.Add(304, rep);
+                if (!dctAttr.ContainsKey((uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID))
+                    dctAttr.Add((uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID, rep);
                 else
-                    dctAttr[304] = rep;
+                    dctAttr[(uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID] = rep;
 
-                retVal = 304;
+                retVal = (uint)CodesNAT_TEST_S57Attributes.TEST_ANOM_FOID;
             }
 
             return retVal;

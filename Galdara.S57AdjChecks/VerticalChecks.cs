@@ -104,8 +104,6 @@ namespace Galdara.S57AdjChecks
 
             foreach (string classCode in dctPriorityClass.Keys)
             {
-                uint priClassCode = m_s57Search.GetClassCode(classCode);
-
                 string[] saAttributesPri = dctPriorityClass[classCode].attributes;
                 // This array matches saAttributesPri index for index. AttributeMatch compares only
                 // these attribute codes.

@@ -112,7 +112,7 @@ namespace Galdara.S57AdjChecks
             int num_sound1;
             List<double> lstMinDist1;
             Dictionary<S57IsolatedNode3D, double> dctMinDist1;
-            double meanDist1, miDi7;
+            double meanDist1, roundedMeanDist1;
 
 
             S57Feature s57Feat_dataCovRec2;
@@ -124,7 +124,7 @@ namespace Galdara.S57AdjChecks
             int num_sound2;
             List<double> lstMinDist2;
             Dictionary<S57IsolatedNode3D, double> dctMinDist2;
-            double meanDist2, miDi7_2;
+            double meanDist2, roundedMeanDist2;
 
             foreach (DataLimitMatch dataLimitMatch in m_lstDataLimitMatch)
             {
@@ -193,8 +193,8 @@ namespace Galdara.S57AdjChecks
                         // so the list is never empty. A band with a single sounding gives the
                         // distance from ClosestFromMultipoint when no other point is left.
                         meanDist1 = lstMinDist1.Average();
-                        miDi7 = Math.Round(meanDist1, 7);
-                        results1.DctSoundDist1.Add(scamin, miDi7);
+                        roundedMeanDist1 = Math.Round(meanDist1, 7);
+                        results1.DctSoundDist1.Add(scamin, roundedMeanDist1);
                         if (scamin == 0)
                         {
                             results1.ScaminReport1 += "SCAMIN= none  DISTANCE(cell units)= " + meanDist1.ToString("F7") + " ";
@@ -272,8 +272,8 @@ namespace Galdara.S57AdjChecks
                         // calcul distante intre xy-min
                         DistancesToClosestSound(lstLedgePointScamin2, 1, out lstMinDist2, out dctMinDist2);
                         meanDist2 = lstMinDist2.Average();
-                        miDi7_2 = Math.Round(meanDist2, 7);
-                        results1.DctSoundDist2.Add(scamin, miDi7_2);
+                        roundedMeanDist2 = Math.Round(meanDist2, 7);
+                        results1.DctSoundDist2.Add(scamin, roundedMeanDist2);
                         if (scamin == 0)
                         {
                             results1.ScaminReport2 += "SCAMIN= none  DISTANCE(cell units)= " + meanDist2.ToString("F7") + " ";
@@ -312,7 +312,7 @@ namespace Galdara.S57AdjChecks
         /// </summary>
         private static void CalcDepthAreaByCatcov1(S57Cell s57Cell1, S57ObjectSearch s57Search, List<S57Feature> lstS57FeaturesDA1, IPolygon polycov, double comf, out double areaDepAre)
         {
-            areaDepAre = (double)0;
+            areaDepAre = 0;
             IPoint Centroid;
             IPolygon polygon;
             double Area; ; ;
@@ -417,7 +417,7 @@ namespace Galdara.S57AdjChecks
             foreach (S57IsolatedNode3D s57in3 in lstIN3)
             {
                 S57ObjectSearch.BuildMultiPoint(lstIN3, 1, out multipoints);
-                points = ((IPointCollection)multipoints).ToPointCollection();
+                points = multipoints.ToPointCollection();
 
                 pointIN3 = S57ObjectSearch.NewPoint(s57in3, 1);
                 // Removing the point keeps a sounding from matching itself at distance 0. Remove
