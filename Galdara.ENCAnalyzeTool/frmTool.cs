@@ -32,7 +32,7 @@ namespace Galdara.ENCAnalyzeTool
 
         private List<S57Cell[]> m_s57CellPair = new List<S57Cell[]>();
         private List<string[]> m_s57CellPath = new List<string[]>();
-        private short m_bCheckType;
+        private short m_checkType;
         /// <summary>
         /// Pairs are rebuilt from lvCells on every run. Consecutive list items 0/1, 2/3 and so on
         /// form one pair.
@@ -74,8 +74,8 @@ namespace Galdara.ENCAnalyzeTool
         /// </summary>
         private void frmTool_Load(object sender, EventArgs e)
         {
-            nudSearch.Value = (decimal)Galdara.ENCAnalyzeTool.Properties.Settings.Default.SearchTolerance;
-            nudDist.Value = (decimal)Galdara.ENCAnalyzeTool.Properties.Settings.Default.DifferenceTolerance;
+            nudSearch.Value = Galdara.ENCAnalyzeTool.Properties.Settings.Default.SearchTolerance;
+            nudDist.Value = Galdara.ENCAnalyzeTool.Properties.Settings.Default.DifferenceTolerance;
 
             m_initDir = Galdara.ENCAnalyzeTool.Properties.Settings.Default.ENCDir;
             m_outDir = Galdara.ENCAnalyzeTool.Properties.Settings.Default.OutDir;
@@ -171,7 +171,7 @@ namespace Galdara.ENCAnalyzeTool
             // In horizontal mode the Alignment group holds horizontal check tags. In vertical mode
             // the same group name holds vertical tags, and Data Density does not exist, so it must
             // not be read.
-            if (m_bCheckType == 0)
+            if (m_checkType == 0)
             {
                 foreach (ListViewItem lvi in this.lvChecks.Groups["Alignment"].Items)
                 {
@@ -293,7 +293,7 @@ namespace Galdara.ENCAnalyzeTool
                         S57Cell s57Cell = CreateS57Cell(file, cellName);
 
                         ListViewItem lvi = lvCells.Items.Add(cellName);
-                        lvi.Tag = (S57Cell)s57Cell;
+                        lvi.Tag = s57Cell;
 
                         PopulateCellList(lvi, s57Cell);
                         SetBackColor(lvi);
@@ -487,7 +487,7 @@ namespace Galdara.ENCAnalyzeTool
                 lvChecks.Items.Clear();
                 lvChecks.Groups.Clear();
                 PopulateVerTestList();
-                m_bCheckType = 1;
+                m_checkType = 1;
                 nudSearch.Enabled = false;
             }
         }
@@ -502,7 +502,7 @@ namespace Galdara.ENCAnalyzeTool
                 lvChecks.Items.Clear();
                 lvChecks.Groups.Clear();
                 PopulateHorTestList();
-                m_bCheckType = 0;
+                m_checkType = 0;
                 nudSearch.Enabled = true;
             }
         }
@@ -1015,7 +1015,7 @@ namespace Galdara.ENCAnalyzeTool
             {
                 foreach (DataLimitMatch currGpr in lstDataLimitMatch)
                 {
-                    horChecks.CheckDataLimits2(s57Cell1, s57Cell2, currGpr.DLSegments1, currGpr.DLSegments2, ((IPointCollection)currGpr.Vertexes1).ToPointCollection(),
+                    horChecks.CheckDataLimits2(s57Cell1, s57Cell2, currGpr.DLSegments1, currGpr.DLSegments2, currGpr.Vertexes1.ToPointCollection(),
                                                currGpr.DataLimitRcid1, currGpr.DataLimitRcid2);
                 }
             }
@@ -1031,7 +1031,7 @@ namespace Galdara.ENCAnalyzeTool
                 {
                     // Mirror of the first pass: cell order, segment lists, vertexes and RCIDs are
                     // all swapped.
-                    horChecks2.CheckDataLimits2(s57Cell2, s57Cell1, currGpr.DLSegments2, currGpr.DLSegments1, ((IPointCollection)currGpr.Vertexes2).ToPointCollection(),
+                    horChecks2.CheckDataLimits2(s57Cell2, s57Cell1, currGpr.DLSegments2, currGpr.DLSegments1, currGpr.Vertexes2.ToPointCollection(),
                                                 currGpr.DataLimitRcid2, currGpr.DataLimitRcid1);
                 }
             }
@@ -1259,13 +1259,13 @@ namespace Galdara.ENCAnalyzeTool
         /// <summary>
         /// Writes one XML report per pair: general results, then alignment for each direction, with
         /// the name order flipped to match. The density section appears only when it has results.
-        /// m_bCheckType is read here, so the mode must not change during a run; btnRun disables the
+        /// m_checkType is read here, so the mode must not change during a run; btnRun disables the
         /// controls for that reason.
         /// </summary>
         private void OutputToXMLDoc(List<string> lstGenChecks, List<string> lstHorChecks, List<string> lstDenChecks, S57Cell s57Cell1, S57Cell s57Cell2, string outDir, List<S57AdjCheckResults> lstGenCheckRes, List<S57AdjCheckResults> lstAlignCheckRes1, List<S57AdjCheckResults> lstAlignCheckRes2, List<S57AdjCheckResults> lstDenCheckRes, string tol, string lin_tol)
         {
             string checkType = "Horizontal";
-            if (m_bCheckType == 1)
+            if (m_checkType == 1)
             {
                 checkType = "Vertical";
             }
@@ -1575,13 +1575,13 @@ namespace Galdara.ENCAnalyzeTool
                 // Two checkers share the same pair and matches. The first reports errors seen from
                 // cell 1 against cell 2. The second gets the reversed arguments in RunHorTests and
                 // the false flag, so the overlay and XML hold one result set per direction.
-                HorizontalChecks horChecks = horChecks = new HorizontalChecks(tolerance, searchTolerance, 1.0);
+                HorizontalChecks horChecks = new HorizontalChecks(tolerance, searchTolerance, 1.0);
                 horChecks.Cell1 = s57Cell1;
                 horChecks.Cell2 = s57Cell2;
                 horChecks.DataLimitMatch = lstDataLimitMatch;
                 horChecks.S57ObjectSearch = m_s57Search;
 
-                HorizontalChecks horChecks2 = horChecks2 = new HorizontalChecks(tolerance, searchTolerance, 1.0);
+                HorizontalChecks horChecks2 = new HorizontalChecks(tolerance, searchTolerance, 1.0);
                 horChecks2.Cell1 = s57Cell1;
                 horChecks2.Cell2 = s57Cell2;
                 horChecks2.DataLimitMatch = lstDataLimitMatch;
@@ -1775,20 +1775,20 @@ namespace Galdara.ENCAnalyzeTool
                     genChecks.RecommendedCscl = lstRecmdCscl;
                     // Coverage polygons are fetched once and copied into separate lists for each
                     // checker, so one checker cannot change the other's list.
-                    Dictionary<uint, IPolygon> m_dctDataCovCell1 = s57Cell1.GetDataCovGeometries();
-                    Dictionary<uint, IPolygon> m_dctDataCovCell2 = s57Cell2.GetDataCovGeometries();
+                    Dictionary<uint, IPolygon> dctDataCovCell1 = s57Cell1.GetDataCovGeometries();
+                    Dictionary<uint, IPolygon> dctDataCovCell2 = s57Cell2.GetDataCovGeometries();
                     VerticalChecks verChecks = new VerticalChecks(tolerance, 1.0);
                     verChecks.Cell1 = s57Cell1;
                     verChecks.Cell2 = s57Cell2;
                     verChecks.S57ObjectSearch = m_s57Search;
-                    verChecks.DataCovPolygons1 = m_dctDataCovCell1.Values.ToList<IPolygon>();
-                    verChecks.DataCovPolygons2 = m_dctDataCovCell2.Values.ToList<IPolygon>();
+                    verChecks.DataCovPolygons1 = dctDataCovCell1.Values.ToList<IPolygon>();
+                    verChecks.DataCovPolygons2 = dctDataCovCell2.Values.ToList<IPolygon>();
                     VerticalChecks verChecks2 = new VerticalChecks(tolerance, 1.0);
                     verChecks2.Cell1 = s57Cell1;
                     verChecks2.Cell2 = s57Cell2;
                     verChecks2.S57ObjectSearch = m_s57Search;
-                    verChecks2.DataCovPolygons1 = m_dctDataCovCell1.Values.ToList<IPolygon>();
-                    verChecks2.DataCovPolygons2 = m_dctDataCovCell2.Values.ToList<IPolygon>();
+                    verChecks2.DataCovPolygons1 = dctDataCovCell1.Values.ToList<IPolygon>();
+                    verChecks2.DataCovPolygons2 = dctDataCovCell2.Values.ToList<IPolygon>();
 
                     RunVerTests(tolerance, lstGenChecks, lstVerChecks, s57Cell1, s57Cell2, ref genChecks, ref verChecks, ref verChecks2); lstGenCheckRes = genChecks.CheckResults;
                     bgw.ReportProgress((int)(cnt++ / totStages * 100), s57Cell1.CellName + " - " + s57Cell2.CellName);
@@ -1835,7 +1835,7 @@ namespace Galdara.ENCAnalyzeTool
             BackgroundWorker worker = sender as BackgroundWorker;
 
             Dictionary<string, object> dctInputArgs = (Dictionary<string, object>)e.Argument;
-            if (m_bCheckType == 0)
+            if (m_checkType == 0)
             {
                 e.Result = AnalyzeHorCells(worker, dctInputArgs, e);
             }
@@ -1873,7 +1873,7 @@ namespace Galdara.ENCAnalyzeTool
             btnClose.Enabled = true;
             nudDist.Enabled = true;
 
-            if (m_bCheckType == 0)
+            if (m_checkType == 0)
             {
                 nudSearch.Enabled = true;
             }
@@ -1895,7 +1895,7 @@ namespace Galdara.ENCAnalyzeTool
             else if (e.Error != null)
             {
                 this.tsslProc.Text = e.Error.Message;
-                System.Windows.Forms.MessageBox.Show("Error. Details: " + (e.Error as Exception).ToString(), "ENC Harmonization Checker", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show("Error. Details: " + e.Error.ToString(), "ENC Harmonization Checker", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else
             {
