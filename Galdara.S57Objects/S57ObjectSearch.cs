@@ -97,18 +97,18 @@ namespace Galdara.S57Objects
                             if (ReadS.Length > 0)
                             {
                                 string[] rowdata = ReadS.Split(arrColumnZero);
-                                string strHmvr = rowdata[2];
-                                string[] arrHmvr;
-                                if (strHmvr.Length > 0)
+                                string strAttributes = rowdata[2];
+                                string[] arrAttributes;
+                                if (strAttributes.Length > 0)
                                 {
-                                    arrHmvr = strHmvr.Split(arrInnerRowDel);
+                                    arrAttributes = strAttributes.Split(arrInnerRowDel);
                                 }
                                 else
-                                    arrHmvr = new string[] { };
+                                    arrAttributes = new string[] { };
 
                                 S57PriorityObject p = new S57PriorityObject(rowdata[0],
                                     rowdata[1],
-                                    arrHmvr,
+                                    arrAttributes,
                                     Convert.ToInt16(rowdata[4]),
                                     Convert.ToInt16(rowdata[3]));
                                 dctCatalog.Add(rowdata[0], p);
