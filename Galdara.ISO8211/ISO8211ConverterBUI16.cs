@@ -34,7 +34,7 @@ namespace Galdara.ISO8211
             // bytes 0x01 0x02 give 513.
             UInt16 nValue = BitConverter.ToUInt16(code, 0);
 
-            UInt32 value = (UInt32)nValue;
+            UInt32 value = nValue;
             genSubfield.SetBUI16(ref value);
 
             return multiplicators;
@@ -61,7 +61,7 @@ namespace Galdara.ISO8211
 
                 UInt16 nValue = BitConverter.ToUInt16(bytesShort, 0);
 
-                value = (UInt32)nValue;
+                value = nValue;
                 genSubfield.SetBUI16(ref value);
 
                 // Unlike the char overload, this always returns 2 whatever the length is.
